@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable()]
+public class AIPowerUp : MonoBehaviour
+{
+    // Update
+    public virtual void Update()
+    {
+    }
+}

@@ -1,0 +1,115 @@
+using UnityEngine;
+[System.Serializable()]
+public class Debuff_Ice : BuffDebuff
+{
+    protected float timeRemain = 0;
+
+    protected GameObject iceEffect;
+
+    protected Material effectMaterial;
+
+    // Init
+    public virtual void Init(Character ownerChar1, GameObject iceEffectPrefab, float duration)
+    {
+        ownerChar = ownerChar1;
+
+        if (ownerChar.GetCurState() == 3)
+            timeRemain = 0.5f;
+        else
+        {
+            timeRemain = duration;
+
+            ownerChar.StateToFreeze();
+        }
+
+        Transform ownerTM = ownerChar.GetTransform();
+
+        // Instantiate debuff effect
+        iceEffect = (GameObject)Object.Instantiate(iceEffectPrefab);
+
+        // Link ice effect to owner char
+        Transform effTM = iceEffect.transform;
+
+        effTM.parent = ownerTM;
+        effTM.localRotation = Quaternion.identity;
+        effTM.localScale = new Vector3 (1, 1, 1);
+
+        if (ownerTM.localRotation.y == 0)
+            effTM.localPosition = new Vector3 (0, 0.35F, -1);
+        else
+            effTM.localPosition = new Vector3(0, 0.35F, 1);
+
+        // Alpha
+        Renderer ownerRenderer = iceEffect.renderer;
+        if (ownerRenderer)
+        {
+            effectMaterial = ownerRenderer.material;
+
+            float delta = 0.7F;
+
+            Color destColor1 = effectMaterial.color;
+            destColor1.a = delta;
+            effectMaterial.color = destColor1;
+        }
+    }
+
+    // Reset
+    public virtual void Reset(float duration)
+    {
+        timeRemain = duration;
+
+        // Alpha
+        if (effectMaterial)
+        {
+            float delta = 0.7F;
+
+            Color destColor1 = effectMaterial.color;
+            destColor1.a = delta;
+            effectMaterial.color = destColor1;
+        }
+    }
+
+    // Update
+    public override void Update()
+    {
+        // Update duration
+        timeRemain -= Time.deltaTime;
+        if (timeRemain <= 0)
+        {
+            iceEffect.transform.parent = null;
+            Object.Destroy(iceEffect);
+            iceEffect = null;
+
+            ownerChar.AddBuffToRemove(this);
+
+            if (ownerChar.GetCurState() == 5)
+                ownerChar.StateToIdle();
+        }
+        else if (timeRemain <= 0.5f)
+        {
+            // Alpha
+            float delta = 0.7F * timeRemain / 0.5f;
+
+            Color destColor1 = effectMaterial.color;
+            destColor1.a = delta;
+            effectMaterial.color = destColor1;
+        }
+        else
+        {
+            if (ownerChar.GetCurState() != 5)
+                timeRemain = 0.5f;
+        }
+    }
+
+    // Destroy
+    public override void Destroy()
+    {
+        timeRemain = 0.5f;
+    }
+
+    // GetTypeID
+    public override int GetTypeID()
+    {
+        return 5;
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum DeviceType
+{
+	SMART_PHONE,
+	GALAXY_TAB
+}

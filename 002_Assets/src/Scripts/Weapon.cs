@@ -1,0 +1,138 @@
+using UnityEngine;
+
+public class Weapon : ShopItem
+{
+	public string attackAnim = "Attack";
+	public float attackAnimSpeed = 1.0f;
+	public float attackFireTime = 0.07f;	// from attack begin
+	public float attackDamage = 10.0f;
+	public float attackCoolTime = 2.0f;
+	public float attackDuration = 0.5f;		// no more applicable future attack while this time remained from attack
+	
+	public float criticalPercentage = 0.1f;
+	public float blowPower = 8;
+	public float damageStateTime = 0.5f;
+	
+	public float attackSoundPlayTime = 0.0f;
+	public AudioClip attackSound = null;
+	public AudioClip hitSound = null;
+	
+	protected Character ownerChar = null;
+	protected bool isAttacked = false;
+	protected Transform transformObj;
+	protected bool lastAttackIsCritical = false;
+	protected float animStopUntilTime = 0.0f;
+	protected Vector3 originalLocalPos = Vector3.zero;
+	protected Quaternion originalLocalRot = Quaternion.identity;
+	protected Vector3 originalLocalScale = Vector3.zero;
+	
+	protected float lastAttackTime = -10.0f;
+	
+	public override float GetLastAttackTime() { return lastAttackTime; }
+	public override float GetCoolTimeRate() { return (Time.time - lastAttackTime) / attackCoolTime; }
+	
+	public override void SetOwnerChar(Character char0) { ownerChar = char0; }
+	
+	public override void SetPrefabOfSelf(GameObject prefab)
+	{
+		originalLocalPos = prefab.transform.localPosition;
+		originalLocalRot = prefab.transform.localRotation;
+		originalLocalScale = prefab.transform.localScale;
+	}
+	
+	public override bool IsAttackAvailable()
+	{
+		return !(Time.time - lastAttackTime < attackCoolTime);
+	}
+
+	public override float GetAttackDamage()
+	{
+		float damage = attackDamage * ownerChar.powerUp;
+		float ret;
+		
+		if (Random.value < criticalPercentage)
+		{
+			lastAttackIsCritical = true;
+			ret = damage * 2;
+		}
+		else
+		{
+			lastAttackIsCritical = false;
+			ret = damage;
+		}
+		return ret;
+	}
+	
+	public override bool IsLastAttackCritical() { return lastAttackIsCritical; }
+	
+	public override void Awake() { transformObj = transform; }
+	
+	public override void StartAttack(Character baseChar)
+	{
+		isAttacked = false;
+		lastAttackTime = Time.time;
+	}
+
+	public override void AttackUpdate(Character baseChar)
+	{
+		float stateBeginTime = baseChar.GetStateBeginTime();
+		float t = Time.time - stateBeginTime;
+		
+		baseChar.DecelMoving();
+
+		if (!isAttacked && t > attackFireTime)
+		{
+			DoAttack(baseChar);
+			isAttacked = true;
+		}
+		
+		if (animStopUntilTime != 0.0f && t >= animStopUntilTime) 
+		{
+			AnimationState attackAlphaState = baseChar.animation[attackAnim];
+			if (attackAlphaState) attackAlphaState.speed = attackAnimSpeed;
+			animStopUntilTime = 0;
+		}
+
+		if (t >= attackSoundPlayTime && t - Time.deltaTime < attackSoundPlayTime)
+		{
+			baseChar.PlayAudioClip(0, attackSound);
+		}
+		
+		if (t > attackDuration)
+		{
+			baseChar.StateToIdle();
+		}
+	}
+
+	public override void DoAttack(Character attacker)
+	{
+	}
+	
+	public override void DetachFromChar()
+	{
+		transformObj.parent = null;
+		gameObject.SetActiveRecursively(false);
+	}
+	
+	public override void Hide()
+	{
+		gameObject.SetActiveRecursively(false);
+	}
+
+	public override void AttachToChar(Character target, string parentPath)
+	{
+		Transform parentTrans = target.GetTransform().Find(parentPath);
+		if (parentTrans != null)
+		{
+			transformObj.parent = parentTrans;
+	
+			Vector3 p = originalLocalPos;
+			Vector3 r = originalLocalRot.eulerAngles;
+			transformObj.localPosition = new Vector3(p.x, -p.z, p.y);
+			transformObj.localRotation = Quaternion.Euler(r.x + 90, r.z, r.y);
+			transformObj.localScale = originalLocalScale;
+			
+			gameObject.SetActiveRecursively(true);
+		}
+	}
+}
