@@ -27,21 +27,21 @@ public class PlayerChar : Character {
 	protected int throwWeaponCount = 4;
 	protected int totalWeaponCount = 5 + 4;
 	
-	public override float GetWeaponCoolTimeBySlot(int slotNum){		
+	public virtual float GetWeaponCoolTimeBySlot(int slotNum){		
 		int weaponIndex = weaponSlot[slotNum];		
 		Weapon weaponClassObj = weaponClasses[weaponIndex] as Weapon;		
 		return weaponClassObj.GetCoolTimeRate();
 	}
 	
-	public override int GetWeaponSlot(int slotNum){		
+	public virtual int GetWeaponSlot(int slotNum){		
 		return weaponSlot[slotNum];
 	}
 	
-	public override int GetCurWeaponIndex(){				
+	public virtual int GetCurWeaponIndex(){				
 		return curWeaponIndex;
 	}	
 	
-	public override Weapon GetWeaponClassObjBySlot(int slotNum){
+	public virtual Weapon GetWeaponClassObjBySlot(int slotNum){
 		int weaponIndex = weaponSlot[slotNum];
 		if(weaponIndex < 0 )
 			return null;
@@ -50,36 +50,36 @@ public class PlayerChar : Character {
 		
 	}
 	
-	public override Weapon GetWeaponClassObj(int typeID){
+	public virtual Weapon GetWeaponClassObj(int typeID){
 		return weaponClasses[typeID] as Weapon;
 	}
 	
-	public override void SetWeaponSlot(int slotNum, int weaponIndex){
+	public virtual void SetWeaponSlot(int slotNum, int weaponIndex){
 		if(weaponObjs[weaponIndex] == null) return;		
 		weaponSlot[slotNum] = weaponIndex;
 		
 		ChangeCurWeapon(weaponIndex);
 	}	
 	
-	public override void Activate(bool bActive){
+	public virtual void Activate(bool bActive){
 		isActive = bActive;
 	}
 	
-	public override void AddKey(int count){
+	public virtual void AddKey(int count){
 		keyCount = keyCount + count;
 		GameManager.instance.RefreshKeyIcon();
 	}	
 	
-	public override int GetKeyCount(){
+	public virtual int GetKeyCount(){
 		return keyCount;
 	}	
 	
-	public override void SetKeyCount(int count){
+	public virtual void SetKeyCount(int count){
 		keyCount = count;
 		GameManager.instance.RefreshKeyIcon();
 	}
 	
-	public override int FindNextWeapon(int baseIndex, int count, int minIndex, int maxIndex){
+	public virtual int FindNextWeapon(int baseIndex, int count, int minIndex, int maxIndex){
 		int retIndex = baseIndex;
 		for(int i=0;i<count;i++){		
 			retIndex++;
@@ -93,7 +93,7 @@ public class PlayerChar : Character {
 		return baseIndex;		
 	}
 	
-	public override void Attack(int slotNum){
+	public virtual void Attack(int slotNum){
 		if(curState == CharacterState.DAMAGE)
 			return;
 		
@@ -110,7 +110,7 @@ public class PlayerChar : Character {
 		GameManager.instance.OnHPChanged();
 	}
 	
-	public override void Rebirth(){
+	public virtual void Rebirth(){
 		HP = maxHP;
 		int i = 0;
 		Vector3 tempVec = transformObj.position;		
@@ -145,7 +145,7 @@ public class PlayerChar : Character {
 		base.Start();
 	}
 	
-	public override void OnStageStart(){
+	public virtual void OnStageStart(){
 		int i = 0;
 		Vector3 tempVec = transformObj.position;		
 		tempVec.y = i;
@@ -156,7 +156,7 @@ public class PlayerChar : Character {
 		GameManager.instance.RefreshKeyIcon();
 	}
 	
-	public override void InitWeapons()
+	public virtual void InitWeapons()
 	{
 		weaponObjs.length = totalWeaponCount;
 		weaponClasses.length = totalWeaponCount;		
@@ -173,7 +173,7 @@ public class PlayerChar : Character {
 		}
 	}
 	
-	public override int GetProductLevelOfType(int typeID){
+	public virtual int GetProductLevelOfType(int typeID){
 		if(typeID == ItemTypeID.ARMOR_SUIT){
 			return armorLevel;
 		}else if(typeID == ItemTypeID.SHIELD){
@@ -189,7 +189,7 @@ public class PlayerChar : Character {
 		return 0;
 	}
 	
-	public override void TakeWeapon(GameObject prefabToTake, int typeID)
+	public virtual void TakeWeapon(GameObject prefabToTake, int typeID)
 	{
 		if(typeID<0 || typeID >= weaponObjs.length)
 			return;
@@ -235,7 +235,7 @@ public class PlayerChar : Character {
 		GameManager.instance.OnAttackWeaponChanged();
 	}
 		
-	public override void TakeShield(GameObject prefabToTake)
+	public virtual void TakeShield(GameObject prefabToTake)
 	{		
 		DestroyShield();		
 		CreateShield(prefabToTake);
@@ -251,7 +251,7 @@ public class PlayerChar : Character {
 		GameManager.instance.OnMaxHPChanged();
 	}	
 	
-	public override void TakeArmorSuit(GameObject prefabToTake)
+	public virtual void TakeArmorSuit(GameObject prefabToTake)
 	{
 		ArmorSuit suitToTake = (ArmorSuit)prefabToTake.GetComponent(typeof(ArmorSuit));
 		armorLevel = suitToTake.productLevel;
@@ -338,7 +338,7 @@ public class PlayerChar : Character {
 		GameManager.instance.Died();
 	}
 		
-	public override void ChangeCurWeapon(int newWeaponIndex)
+	public virtual void ChangeCurWeapon(int newWeaponIndex)
 	{	
 		if(newWeaponIndex == curWeaponIndex)
 			return;
@@ -369,7 +369,7 @@ public class PlayerChar : Character {
 		}		
 	}
 		
-	public override void OnArrowHit(Projectile projectile){
+	public virtual void OnArrowHit(Projectile projectile){
 		Character attacker = projectile.GetAttacker();
 		if(attacker == this) 
 			return;			

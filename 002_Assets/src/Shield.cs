@@ -7,14 +7,14 @@ public class Shield : ShopItem {
 	public int heartAddCount = 0;
 	
 	protected GameObject gameObj; 
-	public override void Awake(){
+	public virtual void Awake(){
 		gameObj = this.gameObject;
 	}
 	
-	public override void Enable(bool bEnable){
+	public virtual void Enable(bool bEnable){
 		gameObj.active = bEnable;
 	}
-	public override bool IsEnabled(){
+	public virtual bool IsEnabled(){
 		return gameObj.active;
 	}
 }

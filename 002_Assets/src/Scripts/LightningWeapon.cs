@@ -42,14 +42,14 @@ public class LightningWeapon : Weapon
 		}
 	}
 
-	public override void AddEffect(Character baseChar, Character target)
+	public virtual void AddEffect(Character baseChar, Character target)
 	{
 		GameObject obj = (GameObject)Instantiate(effectPrefab, new Vector3(0,0,0), Quaternion.identity);
 		LightningEffect effect = (LightningEffect)obj.GetComponent(typeof(LightningEffect));
 		if (effect != null) effect.SetChar(baseChar, target);
 	}
 	
-	public override EnemyChar FindClosestEnemyChar(Character baseChar, float distAllowed)
+	public virtual EnemyChar FindClosestEnemyChar(Character baseChar, float distAllowed)
 	{
 		Vector3 pos = baseChar.GetTransform().position;
 		UnityScript.Lang.Array enemyArray = EnemyManager.instance.GetEnemyArray();
@@ -60,7 +60,7 @@ public class LightningWeapon : Weapon
 		foreach (EnemyChar enemyChar in enemyArray)
 		{
 			// 자기자신 및 죽은/죽어가는 놈들은 좀냅둬..
-			if (enemyChar == baseChar || enemyChar.GetCurState() == CharState.DIE) continue;
+			if (enemyChar == baseChar || enemyChar.GetCurState() == CharacterState.DEATH) continue;
 			
 			Vector3 enemyPos = enemyChar.GetTransform().position;
 			Vector2 dist = new Vector2(pos.x - enemyPos.x, pos.y - enemyPos.y);

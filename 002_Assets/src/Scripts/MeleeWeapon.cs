@@ -19,7 +19,7 @@ public class MeleeWeapon : Weapon
 		{
 			foreach (EnemyChar baseEnemy in EnemyManager.instance.GetEnemyArray())
 			{
-				if (baseEnemy.GetCurState() != CharState.DIE && CheckAttackCollision(attacker, baseEnemy))
+				if (baseEnemy.GetCurState() != CharacterState.DEATH && CheckAttackCollision(attacker, baseEnemy))
 				{
 					float damage = GetAttackDamage();
 					float sourcePosX = attacker.GetTransform().position.x;
@@ -44,7 +44,7 @@ public class MeleeWeapon : Weapon
 		}
 		else
 		{
-			if (PlayerChar.instance.GetCurState() != CharState.DIE && CheckAttackCollision(attacker, PlayerChar.instance))
+			if (PlayerChar.instance.GetCurState() != CharacterState.DEATH && CheckAttackCollision(attacker, PlayerChar.instance))
 			{
 				float sourcePosX = attacker.GetTransform().position.x;
 				
@@ -69,7 +69,7 @@ public class MeleeWeapon : Weapon
 		if (hitTimeEffectPrefab) ShowHitTimeEffect();
 	}
 
-	public override void ShowHitTimeEffect()
+	public virtual void ShowHitTimeEffect()
 	{
 		Vector3 pos = ownerChar.GetTransform().position;
 		pos.z -= 1;
@@ -80,7 +80,7 @@ public class MeleeWeapon : Weapon
 		obj.transform.localScale = s;
 	}
 	
-	public override bool CheckAttackCollision(Character baseChar, Character targetChar)
+	public virtual bool CheckAttackCollision(Character baseChar, Character targetChar)
 	{
 		Vector3 targetPos = targetChar.GetTransform().position;
 		Vector3 basePos = baseChar.GetTransform().position;

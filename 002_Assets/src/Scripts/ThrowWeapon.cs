@@ -23,7 +23,7 @@ public class ThrowWeapon : Weapon
 		if (projectilePrefab1) ThrowProjectile(attacker, projectilePrefab1, throwOffset1, throwDir1);
 	}
 
-	public override void ThrowProjectile(Character attacker, GameObject prefab, Vector2 offset, Vector2 dir)
+	public virtual void ThrowProjectile(Character attacker, GameObject prefab, Vector2 offset, Vector2 dir)
 	{
 		bool isLeft = attacker.IsLeftDir();
 		Vector2 dirToThrow = dir;

@@ -28,24 +28,24 @@ public class Weapon : ShopItem
 	
 	protected float lastAttackTime = -10.0f;
 	
-	public override float GetLastAttackTime() { return lastAttackTime; }
-	public override float GetCoolTimeRate() { return (Time.time - lastAttackTime) / attackCoolTime; }
+	public virtual float GetLastAttackTime() { return lastAttackTime; }
+	public virtual float GetCoolTimeRate() { return (Time.time - lastAttackTime) / attackCoolTime; }
 	
-	public override void SetOwnerChar(Character char0) { ownerChar = char0; }
+	public virtual void SetOwnerChar(Character char0) { ownerChar = char0; }
 	
-	public override void SetPrefabOfSelf(GameObject prefab)
+	public virtual void SetPrefabOfSelf(GameObject prefab)
 	{
 		originalLocalPos = prefab.transform.localPosition;
 		originalLocalRot = prefab.transform.localRotation;
 		originalLocalScale = prefab.transform.localScale;
 	}
 	
-	public override bool IsAttackAvailable()
+	public virtual bool IsAttackAvailable()
 	{
 		return !(Time.time - lastAttackTime < attackCoolTime);
 	}
 
-	public override float GetAttackDamage()
+	public virtual float GetAttackDamage()
 	{
 		float damage = attackDamage * ownerChar.powerUp;
 		float ret;
@@ -63,17 +63,17 @@ public class Weapon : ShopItem
 		return ret;
 	}
 	
-	public override bool IsLastAttackCritical() { return lastAttackIsCritical; }
+	public virtual bool IsLastAttackCritical() { return lastAttackIsCritical; }
 	
-	public override void Awake() { transformObj = transform; }
+	public virtual void Awake() { transformObj = transform; }
 	
-	public override void StartAttack(Character baseChar)
+	public virtual void StartAttack(Character baseChar)
 	{
 		isAttacked = false;
 		lastAttackTime = Time.time;
 	}
 
-	public override void AttackUpdate(Character baseChar)
+	public virtual void AttackUpdate(Character baseChar)
 	{
 		float stateBeginTime = baseChar.GetStateBeginTime();
 		float t = Time.time - stateBeginTime;
@@ -104,22 +104,22 @@ public class Weapon : ShopItem
 		}
 	}
 
-	public override void DoAttack(Character attacker)
+	public virtual void DoAttack(Character attacker)
 	{
 	}
 	
-	public override void DetachFromChar()
+	public virtual void DetachFromChar()
 	{
 		transformObj.parent = null;
 		gameObject.SetActiveRecursively(false);
 	}
 	
-	public override void Hide()
+	public virtual void Hide()
 	{
 		gameObject.SetActiveRecursively(false);
 	}
 
-	public override void AttachToChar(Character target, string parentPath)
+	public virtual void AttachToChar(Character target, string parentPath)
 	{
 		Transform parentTrans = target.GetTransform().Find(parentPath);
 		if (parentTrans != null)

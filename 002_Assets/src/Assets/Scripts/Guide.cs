@@ -43,7 +43,7 @@ public virtual void InitTexts()
 	textList[15] = "This is the weapon inventory.\nTo use a weapon,\n drag it to the attack button below.";	
 }
 	
-public override void StartTextBox(int number)
+public virtual void StartTextBox(int number)
 {
 	if(Constants.instance.isKoreaVersion)
 		StartImage("Guide" + "/" + "Guide"+number);
@@ -51,7 +51,7 @@ public override void StartTextBox(int number)
 		StartTextBox(textList[number]);
 }
 	
-public override void AddContent(int number)
+public virtual void AddContent(int number)
 {
 	if(Constants.instance.isKoreaVersion)
 		AddImageContent("Guide" + "/" + "Guide"+number);
@@ -59,7 +59,7 @@ public override void AddContent(int number)
 		AddContent(textList[number]);
 }
 	
-public override void AddContent(int number, Vector2 arrowPos)
+public virtual void AddContent(int number, Vector2 arrowPos)
 {
 	if(Constants.instance.isKoreaVersion)
 		AddImageContent("Guide" + "/" + "Guide"+number,arrowPos);
@@ -67,7 +67,7 @@ public override void AddContent(int number, Vector2 arrowPos)
 		AddContent(textList[number],arrowPos);
 }
 	
-public override void AddContent(int number, bool showYesNo)
+public virtual void AddContent(int number, bool showYesNo)
 {
 	if(Constants.instance.isKoreaVersion)
 		AddImageContent("Guide" + "/" + "Guide"+number,showYesNo);
@@ -194,5 +194,5 @@ public override void OnInventory(bool isShow)
 	}
 }
 
-public override void Main(){}	
+public virtual void Main(){}	
 }

@@ -5,6 +5,11 @@ using UnityEngine;
 public class GameManager : MonoBehaviour
 {
 	public static GameManager instance;
+	
+	public class GameState {
+		public const int IN_SHOP = 5;
+	}
+	
 	public bool isLiteVersion;
 	
 	public PlayerChar playerCharPrefab;

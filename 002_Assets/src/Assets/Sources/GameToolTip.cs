@@ -67,21 +67,21 @@ public class GameToolTip : ToolTip
 		this.textList[13] = "You can only buy sword, mace and hand ax in the lite version";
 	}
 
-	public override void StartTextBox(int number) {
+	public virtual void StartTextBox(int number) {
 		if(Constants.instance.isKoreaVersion)
 			this.StartImage("ShopText/ShopText" + number);
 		else
 			this.StartTextBox(this.textList[number]);
 	}
 	
-	public override void AddContent(int number) {
+	public virtual void AddContent(int number) {
 		if(Constants.instance.isKoreaVersion)
 			this.AddImageContent("ShopText/ShopText" + number);
 		else
 			this.AddContent(this.textList[number]);
 	}
 	
-	public override void AddContent(int number, bool showYesNo) {
+	public virtual void AddContent(int number, bool showYesNo) {
 		if(Constants.instance.isKoreaVersion)
 			this.AddImageContent("ShopText/ShopText" + number, showYesNo);
 		else

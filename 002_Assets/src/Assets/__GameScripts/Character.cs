@@ -4,6 +4,10 @@ using UnityScript.Lang;
 [System.Serializable]
 public class Character : MonoBehaviour
 {
+	//audio channels of audioObjs
+	public const int AUDIO_CHANNEL_FOR_BATTLE = 0;
+	public const int AUDIO_CHANNEL_FOR_EFFECT = 1;
+	
 	//settings
 	public float moveAccel = 10;
 	public float maxSpeed = 20;
