@@ -122,8 +122,11 @@ public static class GameHost
 				spriteUI = (_SpriteUI)go.GetComponent(typeof(_SpriteUI));
 		if(spriteUI != null) {
 			foreach(_Sprite sprite in spriteUI.sprites) {
-				if(!sprite.hidden)
-					output.WriteLine((sprite is _SpriteButton ? "button " : "sprite ") + RectText(sprite.screenRect) + " src " + RectText(sprite.sourceRect));
+				if(!sprite.hidden) {
+					Color c = sprite.color;
+					string tint = (c.r == 1 && c.g == 1 && c.b == 1) ? "" : " tint (" + Num(c.r) + "," + Num(c.g) + "," + Num(c.b) + ")";
+					output.WriteLine((sprite is _SpriteButton ? "button " : "sprite ") + RectText(sprite.screenRect) + " src " + RectText(sprite.sourceRect) + tint);
+				}
 			}
 		}
 		foreach(string shown in world)

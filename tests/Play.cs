@@ -11,10 +11,25 @@ public static class Play
 {
 	public static string prefsFile;
 
+	// touch points of the HUD (InputManager's rects) and of the text box's yes/no buttons
+	public const string Left = "40 270";
+	public const string Right = "130 270";
+	public const string Yes = "148 236";
+	public const string No = "332 236";
+	public const string InventoryButton = "100 40";
+
+	public static string Attack(int slot)
+	{
+		return (445 - 70 * slot) + " 270";
+	}
+
 	public static void Start(HostOptions options = null, bool keepPrefs = false)
 	{
-		if(!keepPrefs || prefsFile == null)
+		if(!keepPrefs || prefsFile == null) {
+			if(prefsFile != null)
+				File.Delete(prefsFile);
 			prefsFile = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
+		}
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefsFile);
 		UnityEngine.Random.seed = 7;
 		GameHost.Start(options ?? new HostOptions());
@@ -42,7 +57,7 @@ public static class Play
 		Do("tap 240 124", "tap " + (80 + 160 * (slot % 3)) + " " + (118 + 104 * (slot / 3)), difficultyTap, "wait 160");
 		Assert.Equal(0, GameManager.instance.GetCurState());
 		Assert.Contains("Do you need the guide?", Screen());
-		Do(guide ? "tap 148 236" : "tap 332 236");
+		Do("tap " + (guide ? Yes : No));
 	}
 
 	public static void NewGame()
@@ -51,6 +66,31 @@ public static class Play
 	}
 
 	public static PlayerChar Player { get { return PlayerChar.instance; } }
+
+	// an item as a dying monster drops it, right above the player
+	public static void DropItem(GameObject prefab)
+	{
+		Vector3 pos = Player.GetTransform().position;
+		pos.y += 0.5f;
+		pos.z = -0.5f;
+		ItemManager.instance.SpawnItemPrefab(prefab, pos);
+	}
+
+	// a monster of the stage table, spawned as EnemyManager does, at x
+	public static EnemyChar SpawnEnemy(string path, float x)
+	{
+		GameObject prefab = (GameObject)Resources.Load(path);
+		EnemyChar enemy = (EnemyChar)((GameObject)UnityEngine.Object.Instantiate(prefab, new Vector3(x, 0, 0), Quaternion.Euler(0, 180, 0))).GetComponent(typeof(EnemyChar));
+		EnemyManager.instance.AddEnemy(enemy);
+		return enemy;
+	}
+
+	// stops the stage's spawning, so that a test meets only its own monsters
+	public static void NoSpawns()
+	{
+		EnemyManager.instance.Clear();
+		EnemyManager.instance.enabled = false;
+	}
 
 	// where a world point shows on the 480 x 320 screen, from the top-left
 	public static string ScreenPointOf(Vector3 world)
