@@ -108,12 +108,10 @@ public static class GameHost
 				output.WriteLine("text " + go.name + ": " + OneLine(textMesh.text));
 			Renderer renderer = go.renderer;
 			if(renderer != null && renderer.enabled) {
-				Transform root = go.transform;
-				while(root.parent != null)
-					root = root.parent;
-				string shown = root.gameObject.name + " at (" + Num(root.position.x) + "," + Num(root.position.y) + ")";
-				if(!world.Contains(shown))
-					world.Add(shown);
+				string path = go.name;
+				for(Transform t = go.transform.parent; t != null; t = t.parent)
+					path = t.gameObject.name + "/" + path;
+				world.Add(path + " at (" + Num(go.transform.position.x) + "," + Num(go.transform.position.y) + ")");
 			}
 		}
 		_SpriteUI spriteUI = null;

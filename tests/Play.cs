@@ -46,6 +46,15 @@ public static class Play
 		return output.ToString();
 	}
 
+	// runs frames until the screen shows the text; the screens seen
+	public static bool WaitFor(string shown, int frames)
+	{
+		for(int i=0;i<frames;i++)
+			if(Do("wait 1", "screen").Contains(shown))
+				return true;
+		return false;
+	}
+
 	public static string Screen()
 	{
 		return Do("screen");
