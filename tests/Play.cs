@@ -66,7 +66,7 @@ public static class Play
 		Do("tap 240 124", "tap " + (80 + 160 * (slot % 3)) + " " + (118 + 104 * (slot / 3)), difficultyTap, "wait 160");
 		Assert.Equal(0, GameManager.instance.GetCurState());
 		Assert.Contains("Do you need the guide?", Screen());
-		Do("tap " + (guide ? Yes : No));
+		Do("wait 30", "tap " + (guide ? Yes : No));
 	}
 
 	public static void NewGame()

@@ -321,7 +321,7 @@ public class GameManager : MonoBehaviour
 	}
 
 	public virtual void Died() {
-		if(this.curState == 1 || this.curState == 7)
+		if(this.curState == 1 || this.curState == 7 || this.curState == 8)
 			return;
 		this.curState = 1;
 		this.stateBeginTime = Time.time;		
