@@ -87,8 +87,8 @@ namespace UnityEngine {
 			Renderer r = (Renderer)copy;
 			r.enabled = enabled;
 			if(!ReferenceEquals(shared, null)) {
-				r.shared = new Material(shared);
-				r.own = true;
+				r.shared = own ? new Material(shared) : shared;	// a shared material stays shared
+				r.own = own;
 			}
 		}
 	}
