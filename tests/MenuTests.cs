@@ -42,7 +42,7 @@ public class MenuTests
 
 		// after the shop of stage 5, the banner
 		GameManager.instance.SetCurStage(5);
-		SaveTests.ClearStageOne();
+		Play.ClearStageOne();
 		Play.MovePlayerTo(3.9f);
 		Play.Do("hold " + Play.Right + " 30", "wait 160");
 		Assert.Equal(8, GameManager.instance.GetCurState());
@@ -61,5 +61,22 @@ public class MenuTests
 	{
 		Play.Start(new HostOptions { lite = true, korea = true, android = true });
 		Assert.Contains("url: http://m.tstore.co.kr/userpoc/mp.jsp?pid=TSTORE_PRODUCT_ID", Play.Do("tap 240 190"));
+	}
+}
+
+public class SettingTests
+{
+	[Fact]
+	public void TheTabletLayoutAndTheKoreanImages()
+	{
+		Play.Start(new HostOptions { tablet = true, korea = true });
+		Play.Do("tap 240 124", "tap 80 118", "tap 240 75", "wait 160");
+		string screen = Play.Screen();
+		Assert.Contains(": Guide0", screen);	// the guide's texts are images
+		Assert.Contains("button (-30,270 50x50)", screen);	// the tablet's left button
+		Play.Do("wait 30", "tap " + Play.No);
+		float x = Play.Player.GetTransform().position.x;
+		Play.Do("hold 20 285 30");
+		Assert.True(Play.Player.GetTransform().position.x < x);
 	}
 }

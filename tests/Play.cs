@@ -76,6 +76,18 @@ public static class Play
 
 	public static PlayerChar Player { get { return PlayerChar.instance; } }
 
+	// clears stage 1 with a key and walks into the shop
+	public static void ClearStageOne()
+	{
+		DropItem(ItemManager.instance.keyItemPrefab);
+		Do("wait 10");
+		MovePlayerTo(9.9f);
+		Do("hold " + Right + " 30");
+		Assert.Equal(2, GameManager.instance.GetCurState());
+		Do("wait 450");
+		Assert.Equal(5, GameManager.instance.GetCurState());
+	}
+
 	// an item as a dying monster drops it, right above the player
 	public static void DropItem(GameObject prefab)
 	{

@@ -8,24 +8,12 @@ public class SaveTests
 		return Shop.instance.productIcons[type];
 	}
 
-	// clears stage 1 with a key and walks into the shop
-	public static void ClearStageOne()
-	{
-		Play.DropItem(ItemManager.instance.keyItemPrefab);
-		Play.Do("wait 10");
-		Play.MovePlayerTo(9.9f);
-		Play.Do("hold " + Play.Right + " 30");
-		Assert.Equal(2, GameManager.instance.GetCurState());
-		Play.Do("wait 450");
-		Assert.Equal(5, GameManager.instance.GetCurState());
-	}
-
 	[Fact]
 	public void ContinueResumesTheSavedSlotWithItsEquipment()
 	{
 		Play.Start();
 		Play.NewGame(2, "tap 240 145", false);
-		ClearStageOne();
+		Play.ClearStageOne();
 		Play.Do("tap " + Play.ScreenPointOf(Icon(1).transform.position), "wait 30", "tap 240 160", "wait 30", "tap " + Play.Yes);
 		Assert.Equal(0, GameManager.instance.GetMoney());	// the axe costs 300
 		Play.Player.Heal(-5);
@@ -52,7 +40,7 @@ public class SaveTests
 	{
 		Play.Start();
 		Play.NewGame();
-		ClearStageOne();
+		Play.ClearStageOne();
 		Play.Start(null, true);
 		Play.Do("tap 240 189", "tap 400 118");
 		Assert.Equal(7, GameManager.instance.GetCurState());	// slot 2 is empty
@@ -66,7 +54,7 @@ public class SaveTests
 	{
 		Play.Start();
 		Play.NewGame(4, "tap 240 215", false);	// hard, slot 4
-		ClearStageOne();
+		Play.ClearStageOne();
 		Play.Do("key Escape", "tap " + Play.Yes);
 		string screen = Play.Screen();
 		Assert.Contains("-Best Record- / Stage : 1 / Kills : 0 / Difficulty : Hard", screen);

@@ -7,7 +7,7 @@ public class ShopTests
 	{
 		Play.Start(options);
 		Play.NewGame();
-		SaveTests.ClearStageOne();
+		Play.ClearStageOne();
 	}
 
 	static string Touch(int productType)

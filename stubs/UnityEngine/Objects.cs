@@ -300,8 +300,6 @@ namespace UnityEngine {
 				p.children.Add(this);
 		}
 
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 
 		// a child by name, or a path of names such as "a/b"
 		public Transform Find(string name) {

@@ -228,10 +228,6 @@ namespace UnityEngine {
 			return values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
 		}
 
-		public static int GetInt(string key) {
-			return GetInt(key, 0);
-		}
-
 		public static void SetInt(string key, int value) {
 			Ensure();
 			values[key] = value;
@@ -242,10 +238,6 @@ namespace UnityEngine {
 			Ensure();
 			object v;
 			return values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
-		}
-
-		public static float GetFloat(string key) {
-			return GetFloat(key, 0);
 		}
 
 		public static void SetFloat(string key, float value) {
@@ -280,7 +272,6 @@ namespace UnityEngine {
 
 	public class AsyncOperation {
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1 : 0; } }
 
 		internal AsyncOperation() {
 		}
