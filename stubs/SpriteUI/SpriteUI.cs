@@ -232,13 +232,6 @@ public class _SpriteUI : MonoBehaviour
 		return found;
 	}
 	
-	// Unity screen pixels (origin bottom-left) of a sprite's centre: where to tap it.
-	public Vector2 TapPoint(_Sprite spr)
-	{
-		Vector3 c = spr.client.transform.position;
-		return new Vector2((c.x + 240f) * Screen.width / 480f, (c.y + 160f) * Screen.height / 320f);
-	}
-	
 	public void Update()
 	{
 		Vector2 pos;
