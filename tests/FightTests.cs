@@ -95,6 +95,30 @@ public class FightTests
 		Assert.NotNull(enemy.GetBuffOfType(4));
 	}
 
+	// a blow throws the one hit up and back; it comes down again
+	[Fact]
+	public void TheMaceAndTheChieftensLightningKnockBackToTheGround()
+	{
+		Play.Start();
+		Play.NewGame();
+		Play.NoSpawns();
+		EnemyChar giant = Still(Play.SpawnEnemy("Character/Goblin_GiantType_0", PlayerX + 1));
+		Take(2, 1);
+		Play.Do("hold " + Play.Attack(2) + " 3", "wait 20");	// the mace
+		Assert.True(giant.GetTransform().position.y > 0);
+		Play.Do("wait 150");
+		Assert.Equal(0, giant.GetTransform().position.y);
+		giant.Damage(1000, 0, 0, 0);
+
+		EnemyChar chief = Play.SpawnEnemy("Character/Skeleton_Chieften", PlayerX + 2.5f);
+		Assert.True(Play.WaitFor("world Lightning(Clone)", 500));
+		chief.Damage(1000, 0, 0, 0);
+		Play.Do("wait 5");
+		Assert.True(Play.Player.GetTransform().position.y > 0);
+		Play.Do("wait 150");
+		Assert.Equal(0, Play.Player.GetTransform().position.y);
+	}
+
 	[Fact]
 	public void MonstersThrowAndCastLightningAtThePlayer()
 	{

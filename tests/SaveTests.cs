@@ -36,6 +36,21 @@ public class SaveTests
 	}
 
 	[Fact]
+	public void ANewGameStartsWithNoKills()
+	{
+		Play.Start();
+		Play.NewGame();
+		Play.SpawnEnemy("Character/Goblin_BalanceType_0", 5).Damage(1000, 0, 0, 0);
+		Play.Do("wait 100");
+		Assert.Equal(1, GameManager.instance.GetTotalKills());
+		Play.Do("key Escape", "tap " + Play.Yes);
+		Play.NewGame(1, "tap 240 75", false);
+		Assert.Equal(0, GameManager.instance.GetTotalKills());
+		Play.Do("key Escape", "tap " + Play.Yes, "tap 240 189");
+		Assert.Contains("text (167.84,70 148x96): Warrior / 0 Stage / 0 Kills / Easy", Play.Screen());
+	}
+
+	[Fact]
 	public void ContinueFromTheShopAndAnEmptySlotDoesNothing()
 	{
 		Play.Start();

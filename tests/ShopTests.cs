@@ -51,6 +51,18 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void AnUpgradeOfAWeaponNotHeldStaysHidden()
+	{
+		EnterShop(null);
+		GameManager.instance.SetMoney(3000);
+		Play.Do("hold " + Play.Attack(0) + " 3", "wait 50");	// the dagger is held
+		Buy(0);	// the sword's next level
+		Assert.DoesNotContain("Sword2(Clone)", Play.Screen());
+		Play.Do("wait 50", "hold " + Play.Attack(1) + " 3");
+		Assert.Contains("world Warrior(Clone)/Bones/WeaponBone/Sword2(Clone)", Play.Screen());
+	}
+
+	[Fact]
 	public void TooLittleMoneyBuysNothing()
 	{
 		EnterShop(null);

@@ -213,7 +213,8 @@ public class PlayerChar : Character {
 					curWeapon.AttachToChar(this, weaponBone);
 				else
 					curWeapon.AttachToChar(this, throwWeaponBone);
-			}			
+			}else
+				newWeaponObj.SetActiveRecursively(false);
 			
 			Destroy(oldWeaponObj);
 		}else{			

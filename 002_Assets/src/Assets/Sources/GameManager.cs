@@ -494,6 +494,7 @@ public class GameManager : MonoBehaviour
 		this.SetMoney(300);
 		this.life = 5;
 		this.SetKillsCount(0);
+		this.SetTotalKills(0);
 		this.curStage = 0;
 		this.OnAttackWeaponChanged();
 		this.OnMaxHPChanged();
