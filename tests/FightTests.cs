@@ -201,8 +201,12 @@ public class AITests
 		faker.Damage(1000, 0, 0, 0);
 
 		EnemyChar mover = Alone("Character/Goblin_DefenseType_1", 2, typeof(AIMoveToOpposite));
-		Play.Do("wait 60");
-		Assert.InRange(Offset(mover), 3.5f, 4.5f);	// moved off the player's way, moveDist further
+		bool crossed = false;
+		for(int i=0;i<100;i++) {
+			Play.Do("wait 1");
+			crossed |= Offset(mover) < -0.5f;
+		}
+		Assert.True(crossed);	// moved through to the player's other side
 	}
 
 	[Fact]

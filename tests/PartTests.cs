@@ -63,6 +63,24 @@ public class PartTests
 	}
 
 	[Fact]
+	public void AnAnimatorSetToGameTimeCountsFromItsStart()
+	{
+		Play.Start();
+		Time.timeScale = 0;
+		Play.Do("wait 50");	// paused: real time runs on, game time stands
+		Time.timeScale = 1;
+		GameObjAnimator target = new GameObject("Target").AddComponent<GameObjAnimator>();
+		Animator animator = new PositionAnimator(target, 0, 1, Vector3.zero, Vector3.one);
+		animator.useRealTime = false;
+		Play.Do("wait 25");
+		animator.Update();
+		Assert.Equal(0.5f, target.transform.localPosition.x, 2);
+		Assert.True(animator.IsActive);
+		Play.Do("wait 30");
+		Assert.False(animator.IsActive);
+	}
+
+	[Fact]
 	public void TheKeyPopsInAndTheFireFlickers()
 	{
 		Play.Start();

@@ -52,6 +52,12 @@ public class Animator {
 			return _useRealTime;
 		}
 		set {
+			if( _useRealTime != value )
+			{
+				// keep the time already passed, counted on the other clock
+				float shift = Time.realtimeSinceStartup - Time.time;
+				_startTime += value ? shift : -shift;
+			}
 			_useRealTime = value;
 		}
 	}

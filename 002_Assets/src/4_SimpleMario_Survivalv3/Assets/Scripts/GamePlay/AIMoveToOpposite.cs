@@ -15,7 +15,7 @@ public class AIMoveToOpposite : AITimedStrategy
     {
         Vector3 playerPos = PlayerChar.instance.GetTransform().position;
         float posX = TM.position.x;
-        float offset = playerPos.x - posX;
+        float offset = posX - playerPos.x;
 
         if (offset < 0)
             destOffsetPosX = moveDist - offset;
