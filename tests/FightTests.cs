@@ -202,11 +202,11 @@ public class AITests
 
 		EnemyChar mover = Alone("Character/Goblin_DefenseType_1", 2, typeof(AIMoveToOpposite));
 		bool crossed = false;
-		for(int i=0;i<100;i++) {
+		for(int i=0;i<200;i++) {
 			Play.Do("wait 1");
-			crossed |= Offset(mover) < -0.5f;
+			crossed |= Offset(mover) < -3.5f;
 		}
-		Assert.True(crossed);	// moved through to the player's other side
+		Assert.True(crossed);	// moved through to the player's other side, moveDist further than it stood
 	}
 
 	[Fact]
