@@ -123,7 +123,7 @@ public class PartTests
 		GameObject big = CommonAction.CreateGameObject(prefab, new Vector3(3, 0, 0), 2);
 		Assert.Equal(3, big.transform.position.x);
 		Assert.Equal(2, big.transform.localScale.x);
-		Assert.Equal(0.5f, CommonAction.CreateGameObject1(prefab, attached.transform, 0.5f).transform.localScale.y);
+		Assert.Equal(0.5f, CommonAction.CreateGameObject(prefab, attached.transform, 0.5f).transform.localScale.y);
 		Assert.NotNull(CommonAction.CreateGameObject(prefab));
 
 		CommonAction.RotateOnVelocity(big.transform, new Vector3(1, -1, 0));

@@ -108,7 +108,7 @@ public class CommonAction
 		return obj;
 	}
 	
-	public static GameObject CreateGameObject1( GameObject prefab, Transform parentTM, float size )
+	public static GameObject CreateGameObject( GameObject prefab, Transform parentTM, float size )
 	{
 		GameObject obj = (GameObject)GameObject.Instantiate( prefab );
 		Transform objTM = obj.transform;

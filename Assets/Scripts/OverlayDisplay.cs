@@ -29,8 +29,8 @@ protected Rect ratingUIRect = new Rect(112,24,256,256);
 protected string bestRecordText;
 
 protected GUIStyle labelGUIStyle;
-protected GUIStyle labelGUIStyle1;
-protected GUIStyle labelGUIStyle2;
+protected GUIStyle slotInfoGUIStyle;
+protected GUIStyle selectSlotGUIStyle;
 	
 protected int curState;
 
@@ -46,17 +46,17 @@ public OverlayDisplay()
 public virtual void Awake()
 {
 	labelGUIStyle = guiSkin.GetStyle("Label");
-	labelGUIStyle1 = guiSkin.GetStyle("textarea");
-	labelGUIStyle2 = guiSkin.GetStyle("textfield");
+	slotInfoGUIStyle = guiSkin.GetStyle("textarea");
+	selectSlotGUIStyle = guiSkin.GetStyle("textfield");
 	useGUILayout = false;
 	
 	drawRect = AdjustRect(drawRect);
-	titleRect = AdjustRect1(titleRect);
-	bannerRect = AdjustRect1(bannerRect);
-	bannerTextRect = AdjustRect1(bannerTextRect);
-	selectSlotTextRect = AdjustRect1(selectSlotTextRect);
-	saveSlot1stRect = AdjustRect1(saveSlot1stRect);
-	ratingUIRect = AdjustRect1(ratingUIRect);
+	titleRect = AdjustRectAndSize(titleRect);
+	bannerRect = AdjustRectAndSize(bannerRect);
+	bannerTextRect = AdjustRectAndSize(bannerTextRect);
+	selectSlotTextRect = AdjustRectAndSize(selectSlotTextRect);
+	saveSlot1stRect = AdjustRectAndSize(saveSlot1stRect);
+	ratingUIRect = AdjustRectAndSize(ratingUIRect);
 }
 	
 public virtual Rect AdjustRect(Rect rc)
@@ -67,7 +67,7 @@ public virtual Rect AdjustRect(Rect rc)
 	return rc;
 }
 	
-public virtual Rect AdjustRect1(Rect rc)
+public virtual Rect AdjustRectAndSize(Rect rc)
 {
 	rc.x = rc.x/480*Screen.width;
 	rc.y = rc.y/320*Screen.height;
@@ -99,13 +99,13 @@ public virtual void OnGUI()
 	}
 	else if(curState == 2)
 	{
-		GUI.Label(selectSlotTextRect,"Select slot",labelGUIStyle2);
+		GUI.Label(selectSlotTextRect,"Select slot",selectSlotGUIStyle);
 
 		Rect rect = saveSlot1stRect;
 		for(int i=0;i<6;i++)
 		{
 			Graphics.DrawTexture(rect,saveSlotTexture);
-			GUI.Label(rect,saveSlotInfoText[i],labelGUIStyle1);
+			GUI.Label(rect,saveSlotInfoText[i],slotInfoGUIStyle);
 			if(i==2)
 			{
 				rect.x = 0.017f*Screen.width;

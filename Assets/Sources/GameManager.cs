@@ -489,8 +489,8 @@ public class GameManager : MonoBehaviour
 	public virtual void StartNewGame(int difficulty1, int saveSlotNum) {
 		this.Pause(false);
 		this.saveSlot = saveSlotNum;
-		TextBox textBox1 = (TextBox)this.textBoxGameObj.GetComponent(typeof(TextBox));
-		this.gameEventHandler = new Guide(textBox1);
+		TextBox guideTextBox = (TextBox)this.textBoxGameObj.GetComponent(typeof(TextBox));
+		this.gameEventHandler = new Guide(guideTextBox);
 		this.SetMoney(300);
 		this.life = 5;
 		this.SetKillsCount(0);
@@ -514,8 +514,8 @@ public class GameManager : MonoBehaviour
 	public virtual void ContinueSavedGame(int saveSlotNum) {
 		this.Pause(false);
 		this.saveSlot = saveSlotNum;
-		TextBox textBox1 = (TextBox)this.textBoxGameObj.GetComponent(typeof(TextBox));
-		this.gameEventHandler = new Guide(textBox1);
+		TextBox guideTextBox = (TextBox)this.textBoxGameObj.GetComponent(typeof(TextBox));
+		this.gameEventHandler = new Guide(guideTextBox);
 		int saveState = SaveData.Load(this.saveSlot);
 		
 		this.OnAttackWeaponChanged();
@@ -648,11 +648,11 @@ public class GameManager : MonoBehaviour
 			mat.color = Color.cyan;
 		}
 		
-		Transform transform1 = this.diedScenePrefab.transform;
+		Transform diedScenePrefabTransform = this.diedScenePrefab.transform;
 		Transform diedSceneTransform = diedScene.transform;
-		diedSceneTransform.localPosition = transform1.localPosition;
-		diedSceneTransform.localRotation = transform1.localRotation;
-		diedSceneTransform.localScale = transform1.localScale;
+		diedSceneTransform.localPosition = diedScenePrefabTransform.localPosition;
+		diedSceneTransform.localRotation = diedScenePrefabTransform.localRotation;
+		diedSceneTransform.localScale = diedScenePrefabTransform.localScale;
 	
 		
 		Transform[] textTransformList = new Transform[6];
@@ -681,10 +681,10 @@ public class GameManager : MonoBehaviour
 	public virtual void StartTextEffect(string text1) {
 		GameObject stageScene = (GameObject)GameObject.Instantiate(this.stageScenePrefab);
 		Transform stageScenePrefabTransform = this.stageScenePrefab.transform;
-		Transform stageSceneTransform1 = stageScene.transform;
-		stageSceneTransform1.localPosition = stageScenePrefabTransform.localPosition;
-		stageSceneTransform1.localRotation = stageScenePrefabTransform.localRotation;
-		stageSceneTransform1.localScale = stageScenePrefabTransform.localScale;
+		Transform stageSceneTransform = stageScene.transform;
+		stageSceneTransform.localPosition = stageScenePrefabTransform.localPosition;
+		stageSceneTransform.localRotation = stageScenePrefabTransform.localRotation;
+		stageSceneTransform.localScale = stageScenePrefabTransform.localScale;
 		Transform textEffectTransform = stageScene.transform.Find("TextEffect");
 		textEffectTransform.animation.CrossFade("Play", 0.01f);
 		Transform textTransform = stageScene.transform.Find("TextEffect/Dummy01/Dummy04/text/Text");

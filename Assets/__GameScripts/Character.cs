@@ -308,7 +308,7 @@ public class Character : MonoBehaviour
 			Instantiate( Constants.instance.bloodEffectGreenPrefab, pos, effRot );
 	}
 	
-	public virtual void ShowBloodEffect1( bool bReverse )
+	public virtual void ShowDeathBloodEffect( bool bReverse )
 	{
 		if( !Option.bloodON ) ShowBloodEffect(bReverse);
 		else
@@ -351,7 +351,7 @@ public class Character : MonoBehaviour
 			HP = 0;
 			StateToDeath();
 			
-			ShowBloodEffect1( attackerPosX > transformObj.position.x );
+			ShowDeathBloodEffect( attackerPosX > transformObj.position.x );
 		}
 		else if( damageTime != 0 ) {
 			curState = 4;

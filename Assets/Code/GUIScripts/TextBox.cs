@@ -113,7 +113,7 @@ public class TextBox : MonoBehaviour
 			this.arrowRect = new Rect( pos.x-16, pos.y-64, 32, 64);			
 		}
 		
-		arrowRect = this.AdjustRect1(arrowRect);
+		arrowRect = this.AdjustRectAndSize(arrowRect);
 		
 		this.arrowAnimCounter = 0;
 	}
@@ -159,7 +159,7 @@ public class TextBox : MonoBehaviour
 		this.imageContent = image1;
 		
 		this.drawRect = new Rect(240-image1.width*0.5f, 160-image1.height*0.5f, image1.width, image1.height);
-		this.drawRect = AdjustRect1(drawRect);
+		this.drawRect = AdjustRectAndSize(drawRect);
 	}
 	
 	public virtual void Awake()
@@ -168,8 +168,8 @@ public class TextBox : MonoBehaviour
 		
 		this.gameObj = this.gameObject;
 		
-		yesButtonRect = AdjustRect1(yesButtonRect);
-		noButtonRect = AdjustRect1(noButtonRect);
+		yesButtonRect = AdjustRectAndSize(yesButtonRect);
+		noButtonRect = AdjustRectAndSize(noButtonRect);
 	}
 	
 	public virtual void Update()
@@ -219,15 +219,15 @@ public class TextBox : MonoBehaviour
 			if(showStartTimeCounter > 1)
 				showStartTimeCounter = 1;
 				
-			Rect drawRect1 = drawRect;
-			drawRect1.width = drawRect.width * showStartTimeCounter;
+			Rect shownRect = drawRect;
+			shownRect.width = drawRect.width * showStartTimeCounter;
 			
 			//GUI
 			if(this.imageContent != null)
-				GUI.DrawTexture(drawRect1, imageContent);		
+				GUI.DrawTexture(shownRect, imageContent);		
 			
 			if(this.textContent != null)
-				GUI.Label(drawRect1, textContent, labelGUIStyle);
+				GUI.Label(shownRect, textContent, labelGUIStyle);
 			
 			//Show Button or Arrow
 			if(this.showStartTimeCounter >= 1)
@@ -242,13 +242,13 @@ public class TextBox : MonoBehaviour
 				{
 					arrowAnimCounter += 0.02f;
 					float sinValue = Mathf.Sin(arrowAnimCounter);
-					Rect arrowRect1 = this.arrowRect;
-					arrowRect1.y += sinValue*10;
+					Rect shownArrowRect = this.arrowRect;
+					shownArrowRect.y += sinValue*10;
 					
 					if(this.showArrow == 1)
-						GUI.DrawTexture(arrowRect1, this.arrowUpTexture);
+						GUI.DrawTexture(shownArrowRect, this.arrowUpTexture);
 					else if(this.showArrow == 2)
-						GUI.DrawTexture(arrowRect1, this.arrowDownTexture);
+						GUI.DrawTexture(shownArrowRect, this.arrowDownTexture);
 				}
 			}
 		}
@@ -263,7 +263,7 @@ public class TextBox : MonoBehaviour
 		return rc;
 	}
 	
-	public virtual Rect AdjustRect1(Rect rc)
+	public virtual Rect AdjustRectAndSize(Rect rc)
 	{
 		rc.x = rc.x / 480 * Screen.width;
 		rc.y = rc.y / 320 * Screen.height;

@@ -55,7 +55,7 @@ public class InGameGUI : GUIScene
 	
 	private		_Sprite[]		_hearts	= new _Sprite[10];
 	
-	private		_Sprite			_heart1;
+	private		_Sprite			_partialHeart;
 	
 	private		float			_itemEffectStartTime;
 	private		float			_criticalEffectStartTime;
@@ -113,8 +113,8 @@ public class InGameGUI : GUIScene
 		
 		_invenButton	=	_myUIManager.AddButton( invenButtonSrcRect, invenButtonRect, 10f );
 		
-		_leftButton		=	_myUIManager.AddButton1( leftButtonSrcRect, leftButtonDownSrcRect, leftButtonRect, 10f );
-		_rightButton	=	_myUIManager.AddButton1( rightButtonSrcRect, rightButtonDownSrcRect, rightButtonRect, 10f );
+		_leftButton		=	_myUIManager.AddButton( leftButtonSrcRect, leftButtonDownSrcRect, leftButtonRect, 10f );
+		_rightButton	=	_myUIManager.AddButton( rightButtonSrcRect, rightButtonDownSrcRect, rightButtonRect, 10f );
 		
 		_keyIcon		=	_myUIManager.AddElement( keyIconSrcRect, keyIconRect, 10f );
 		this._spriteUI.SetHidden( this._keyIcon, true );
@@ -124,7 +124,7 @@ public class InGameGUI : GUIScene
 			AttackButtonInfo	info		= new AttackButtonInfo();
 			_attackButtons[i]		= info;
 			
-			info.baseButton			= _myUIManager.AddButton1( attackButtonSrcRect, attackButtonDownSrcRect, attackButtonsRect[i], 10f );
+			info.baseButton			= _myUIManager.AddButton( attackButtonSrcRect, attackButtonDownSrcRect, attackButtonsRect[i], 10f );
 			info.weaponIcon			= _myUIManager.AddElement( defaultWeaponIcon, attackButtonsRect[i], 10f );
 			info.weaponIcon_Black	= _myUIManager.AddElement( defaultWeaponIcon, attackButtonsRect[i], 10f );
 			info.weaponIcon_Black.SetColor( Color.black );
@@ -144,8 +144,8 @@ public class InGameGUI : GUIScene
 			}
 		}
 		
-		_heart1	=	_myUIManager.AddElement( heartRedSrcRect, heartRect, 10f );
-		_spriteUI.SetHidden( _heart1, true );
+		_partialHeart	=	_myUIManager.AddElement( heartRedSrcRect, heartRect, 10f );
+		_spriteUI.SetHidden( _partialHeart, true );
 		
 		_inventory.Init( _myUIManager, _spriteUI, 5f );
 		
@@ -175,7 +175,7 @@ public class InGameGUI : GUIScene
 		{
 			this._spriteUI.SetHidden( this._hearts[i], bVisible );
 		}
-		this._spriteUI.SetHidden( this._heart1, bVisible );
+		this._spriteUI.SetHidden( this._partialHeart, bVisible );
 		
 		if( bVisible )	// close GUI
 		{
@@ -219,24 +219,24 @@ public class InGameGUI : GUIScene
 		float	remainHP		=	heartCount - fullHeartCount;
 		if( remainHP != 0 )
 		{
-			_spriteUI.SetHidden( this._heart1, false );
+			_spriteUI.SetHidden( this._partialHeart, false );
 			
-			// set heart1 dimensions
+			// set partial heart dimensions
 			float	newWidth		=	InGameGUI.heartSize * remainHP;
 			Vector3	orgCenterPos		=	this._hearts[fullHeartCount].client.transform.position;	// position is a cloned variable.
 			Vector3	newCenterPos		=	new Vector3( orgCenterPos.x - (InGameGUI.heartSize-newWidth) * 0.5f,
 														orgCenterPos.y,
 														orgCenterPos.z );
 			
-			_heart1.client.transform.position	=	newCenterPos;
+			_partialHeart.client.transform.position	=	newCenterPos;
 			
-			_heart1.SetSizeXY( newWidth, InGameGUI.heartSize );
-			_heart1.uvDimensions	=	_spriteUI.PixelSpaceToUVSpace( (int)(heartRedSrcRect.width*remainHP), (int)heartRedSrcRect.height );
-			_heart1.Transform();
+			_partialHeart.SetSizeXY( newWidth, InGameGUI.heartSize );
+			_partialHeart.uvDimensions	=	_spriteUI.PixelSpaceToUVSpace( (int)(heartRedSrcRect.width*remainHP), (int)heartRedSrcRect.height );
+			_partialHeart.Transform();
 		}
 		else
 		{
-			_spriteUI.SetHidden( this._heart1, true );
+			_spriteUI.SetHidden( this._partialHeart, true );
 		}
 		
 		// if you not update positions, the size, uv will remain, but position not changed.
@@ -578,7 +578,7 @@ public class Inventory
 		this._dragIcon		= myUIMgr.AddElement( this.defaultWeaponIcon, rect, depth );
 		this._spriteUI.SetHidden( this._dragIcon, true );
 		
-		this._menuButton	= myUIMgr.AddButton1( this.menuButtonSrcRect, this.menuButtonDownSrcRect, this.menuButtonRect, depth );
+		this._menuButton	= myUIMgr.AddButton( this.menuButtonSrcRect, this.menuButtonDownSrcRect, this.menuButtonRect, depth );
 		this._spriteUI.SetHidden( this._menuButton, true );
 		
 		// init

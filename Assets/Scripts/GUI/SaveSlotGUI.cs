@@ -23,7 +23,7 @@ public class SaveSlotGUI : GUIScene
 		Rect	eachSlotRect	=	new Rect( slotButtonRect );
 		for( int i = 0; i < 6; i++ )
 		{
-			_slotButton[i]	=	     AddButton0( slotSrcRect, eachSlotRect, 9f );
+			_slotButton[i]	=	     AddButton( slotSrcRect, eachSlotRect, 9f );
 			if( i == 2 )
 			{
 				eachSlotRect.x	=	slotButtonRect.x;	eachSlotRect.y	+=	104f;
@@ -119,7 +119,7 @@ public class SupportGUI : GUIScene
 	public override	void	Init()
 	{
 		_background		=	AddElement( backgroundSrc, backgroundRect, 10f );
-		_supportButton	=	AddButton0( supportButtonSrcRect, supportButtonRect, 9f );
+		_supportButton	=	AddButton( supportButtonSrcRect, supportButtonRect, 9f );
 		_backButton		=	AddButton( backButtonSrcRect, backButtonDownSrcRect, backButtonRect, 9f );
 		
 		

@@ -45,7 +45,7 @@ public class MainMenuGUI : GUIScene
 		}
 		else
 		{
-			_fullversionButton = AddButton0(fullversionButtonSrcRect, fullversionButtonRect, 9.0f);
+			_fullversionButton = AddButton(fullversionButtonSrcRect, fullversionButtonRect, 9.0f);
 		}
 		_optionButton = AddButton(optionButtonSrcRect, optionButtonDownSrcRect, optionButtonRect, 9.0f);
 		

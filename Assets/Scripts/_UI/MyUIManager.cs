@@ -432,22 +432,22 @@ public class MyUIManager : MonoBehaviour, _UIManager
 	}
 
 ////////////
-	public _Sprite AddButton(Rect srcRect, Rect destRect, float depth1)
+	public _Sprite AddButton(Rect srcRect, Rect destRect, float depth)
 	{
 		_Sprite sprBtn;
 		
-		sprBtn = _spriteUI.AddButton(new Vector2(destRect.x, destRect.y), destRect.width, destRect.height, depth1,
+		sprBtn = _spriteUI.AddButton(new Vector2(destRect.x, destRect.y), destRect.width, destRect.height, depth,
 			(int) srcRect.x, (int) srcRect.y, (int) srcRect.width, (int) srcRect.height,			// Standard state
 			this);
 
 		return sprBtn;
 	}
 	
-	public _Sprite AddButton1(Rect srcRect, Rect srcRect_Down, Rect destRect, float depth1)
+	public _Sprite AddButton(Rect srcRect, Rect srcRect_Down, Rect destRect, float depth)
 	{
 		_Sprite sprBtn;
 
-		sprBtn = _spriteUI.AddButton(new Vector2(destRect.x, destRect.y), destRect.width, destRect.height, depth1,
+		sprBtn = _spriteUI.AddButton(new Vector2(destRect.x, destRect.y), destRect.width, destRect.height, depth,
 			(int) srcRect.x, (int) srcRect.y, (int) srcRect.width, (int) srcRect.height,			// Standard state
 			this);
 		_SpriteButton spr = _spriteUI.GetSpriteButton(sprBtn);
@@ -457,11 +457,11 @@ public class MyUIManager : MonoBehaviour, _UIManager
 		return sprBtn;
 	}
 	
-	public _Sprite AddElement(Rect srcRect, Rect destRect, float depth1)
+	public _Sprite AddElement(Rect srcRect, Rect destRect, float depth)
 	{
 		_Sprite sprBtn;
 
-		sprBtn = _spriteUI.AddElement(new Vector2(destRect.x, destRect.y), destRect.width, destRect.height, depth1,
+		sprBtn = _spriteUI.AddElement(new Vector2(destRect.x, destRect.y), destRect.width, destRect.height, depth,
 			(int) srcRect.x, (int) srcRect.y, (int) srcRect.width, (int) srcRect.height);			// Standard state
 
 		return sprBtn;

@@ -42,10 +42,10 @@ public class OptionGUI : GUIScene
 	public override void Init()
 	{
 		_background = AddElement(backgroundSrc, backgroundRect, 10.0f);
-		_bgmButton = AddButton0(bgmOnButtonSrcRect, bgmButtonRect, 9.0f);
-		_soundButton = AddButton0(soundOnButtonSrcRect, soundButtonRect, 9.0f);
-		_lifeCountButton = AddButton0(lifeCountOnButtonSrcRect, lifeCountButtonRect, 9.0f);
-		_bloodButton = AddButton0(bloodOnButtonSrcRect, bloodButtonRect, 9.0f);
+		_bgmButton = AddButton(bgmOnButtonSrcRect, bgmButtonRect, 9.0f);
+		_soundButton = AddButton(soundOnButtonSrcRect, soundButtonRect, 9.0f);
+		_lifeCountButton = AddButton(lifeCountOnButtonSrcRect, lifeCountButtonRect, 9.0f);
+		_bloodButton = AddButton(bloodOnButtonSrcRect, bloodButtonRect, 9.0f);
 		_backButton = AddButton(backButtonSrcRect, backButtonDownSrcRect, backButtonRect, 9.0f);
 
 		_bgmOn = (PlayerPrefs.GetInt("BGM_ON", 1) == 1);
