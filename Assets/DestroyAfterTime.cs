@@ -2,8 +2,8 @@ using UnityEngine;
 [System.Serializable]
 public class DestroyAfterTime : MonoBehaviour {
 	public float destroyTime = 100000000000000000f;
-	public virtual void SetDestroyTime(float time1){
-		destroyTime = time1;
+	public virtual void SetDestroyTime(float time){
+		destroyTime = time;
 	}	
 	public virtual void Update () {
 		destroyTime -= Time.deltaTime;

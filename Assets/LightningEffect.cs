@@ -10,8 +10,8 @@ public class LightningEffect : EffectDestroy {
 		base.Awake();
 	}
 
-	public virtual void SetChar(Character @base, Character target){
-		baseChar = @base; targetChar = target;
+	public virtual void SetChar(Character baseCharacter, Character target){
+		baseChar = baseCharacter; targetChar = target;
 		
 		UpdateLightningTransform();
 	}

@@ -5,7 +5,7 @@ public class MobInfo {
 	public int maxStage;
 	public string filename;
 	public GameObject prefab;
-	public MobInfo(int minStage1, int maxStage1, string filename1){
-		minStage = minStage1; maxStage = maxStage1; filename = filename1;
+	public MobInfo(int minStage, int maxStage, string filename){
+		this.minStage = minStage; this.maxStage = maxStage; this.filename = filename;
 	}
 }

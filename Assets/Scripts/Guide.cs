@@ -10,11 +10,11 @@ protected bool showGuideAsked;
 
 protected string[] textList;
 	
-public Guide(TextBox textBox1)
+public Guide(TextBox textBox)
 {
 	itemGuideExplained = new bool[6];
 	textList = new string[16];
-	Init(textBox1);
+	Init(textBox);
 	InitTexts();
 	
 	for(int i=0;i<6;i++)
@@ -75,9 +75,9 @@ public virtual void AddContent(int number, bool showYesNo)
 		AddContent(textList[number],showYesNo);
 }
 	
-public override void StartTextBox(string text1)
+public override void StartTextBox(string text)
 {
-	base.StartTextBox(text1);
+	base.StartTextBox(text);
 	GameManager.instance.Pause(true);
 	GameManager.instance.inputManager.ActivateInput(false);
 }

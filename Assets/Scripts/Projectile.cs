@@ -19,10 +19,10 @@ public class Projectile : MonoBehaviour
 	protected Weapon owner = null;
 	protected Character attacker = null;
 	
-	public virtual void SetOwner(Weapon owner1) { owner = owner1; }
+	public virtual void SetOwner(Weapon owner) { this.owner = owner; }
 	public virtual Weapon GetOwner() { return owner; }
 	
-	public virtual void SetAttacker(Character attacker1) { attacker = attacker1; }
+	public virtual void SetAttacker(Character attacker) { this.attacker = attacker; }
 	public virtual Character GetAttacker() { return attacker; }
 	
 	public virtual Transform GetTransform() { return transform; }

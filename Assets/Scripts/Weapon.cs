@@ -31,7 +31,7 @@ public class Weapon : ShopItem
 	public virtual float GetLastAttackTime() { return lastAttackTime; }
 	public virtual float GetCoolTimeRate() { return (Time.time - lastAttackTime) / attackCoolTime; }
 	
-	public virtual void SetOwnerChar(Character char0) { ownerChar = char0; }
+	public virtual void SetOwnerChar(Character owner) { ownerChar = owner; }
 	
 	public virtual void SetPrefabOfSelf(GameObject prefab)
 	{

@@ -131,8 +131,8 @@ public class GameManager : MonoBehaviour
 		return this.difficulty;
 	}
 	
-	public virtual void SetDifficulty(int difficulty1) {
-		this.difficulty = difficulty1;
+	public virtual void SetDifficulty(int difficulty) {
+		this.difficulty = difficulty;
 	}
 	
 	public virtual bool IsGameplayState() {
@@ -486,7 +486,7 @@ public class GameManager : MonoBehaviour
 		this.inputManager.ActivateInput(false);
 	}
 	
-	public virtual void StartNewGame(int difficulty1, int saveSlotNum) {
+	public virtual void StartNewGame(int difficulty, int saveSlotNum) {
 		this.Pause(false);
 		this.saveSlot = saveSlotNum;
 		TextBox guideTextBox = (TextBox)this.textBoxGameObj.GetComponent(typeof(TextBox));
@@ -500,7 +500,7 @@ public class GameManager : MonoBehaviour
 		this.OnMaxHPChanged();
 		this.OnHPChanged();
 		
-		this.difficulty = difficulty1;
+		this.difficulty = difficulty;
 		this.totalGameTime = 0;
 		this.totalGameplayTime = 0;
 		this.stagePlayTime = 0;
@@ -678,7 +678,7 @@ public class GameManager : MonoBehaviour
 		}
 	}
 	
-	public virtual void StartTextEffect(string text1) {
+	public virtual void StartTextEffect(string text) {
 		GameObject stageScene = (GameObject)GameObject.Instantiate(this.stageScenePrefab);
 		Transform stageScenePrefabTransform = this.stageScenePrefab.transform;
 		Transform stageSceneTransform = stageScene.transform;
@@ -689,6 +689,6 @@ public class GameManager : MonoBehaviour
 		textEffectTransform.animation.CrossFade("Play", 0.01f);
 		Transform textTransform = stageScene.transform.Find("TextEffect/Dummy01/Dummy04/text/Text");
 		TextMesh textMesh = (TextMesh)textTransform.GetComponent(typeof(TextMesh));
-		textMesh.text = text1;
+		textMesh.text = text;
 	}
 }

@@ -7,11 +7,11 @@ public class GameToolTip : ToolTip
 	protected ProductIcon selectedProductIcon;
 	protected string[] textList;
 	
-	public GameToolTip(TextBox textBox1) : base () {
+	public GameToolTip(TextBox textBox) : base () {
 		this.textList = new string[14];
 		
 		this.InitTexts();
-		this.Init(textBox1);
+		this.Init(textBox);
 	}
 	
 	public virtual void InitTexts() {
@@ -88,8 +88,8 @@ public class GameToolTip : ToolTip
 			this.AddContent(this.textList[number], showYesNo);
 	}
 
-	public override void StartTextBox(String text1) {
-		base.StartTextBox(text1);
+	public override void StartTextBox(String text) {
+		base.StartTextBox(text);
 		GameManager.instance.Pause(true);
 		GameManager.instance.inputManager.ActivateInput(false);
 	}

@@ -63,7 +63,7 @@ public class Character : MonoBehaviour
 	public virtual int GetCurState() { return curState; }
 	public virtual float GetStateBeginTime(){return stateBeginTime; }
 	
-	public virtual void SetSpeedUp( float speedUp1 ){  speedUp = speedUp1;  animation["Move"].speed = moveAnimSpeed * speedUp; }
+	public virtual void SetSpeedUp( float speedUp ){  this.speedUp = speedUp;  animation["Move"].speed = moveAnimSpeed * speedUp; }
 	public virtual float GetHP(){ return HP; }
 	public virtual void SetHP( float amount ){  HP = amount; }
 	public virtual float GetMinX(){ return minX; }
@@ -85,7 +85,7 @@ public class Character : MonoBehaviour
 	public virtual Material GetMaterial() { return mainMaterial;  }
 	
 	public virtual GameObject GetGameObj() { return gameObj;  }
-	public virtual void SetGameObj( GameObject gameObj1 ) { gameObj = gameObj1;  }
+	public virtual void SetGameObj( GameObject gameObj ) { this.gameObj = gameObj;  }
 	
 	public virtual float GetPowerUp() {  return powerUp; }
 	public virtual float GetArmorUp() {  return armorUp; }
@@ -108,22 +108,22 @@ public class Character : MonoBehaviour
 		animation[anim].speed = animSpeed;
 	}
 	
-	public virtual void PlayAudioClip( int audioIndex, AudioClip audioClip1 )	
+	public virtual void PlayAudioClip( int audioIndex, AudioClip audioClip )	
 	{
 		if( ! Option.soundON ) return;
 		
 		if( audioIndex < audioObjs.Length )   {  
-			AudioSource audioObj1 = audioObjs[ audioIndex ];
-			audioObj1.clip = audioClip1;
-			audioObj1.Play();
+			AudioSource audioObj = audioObjs[ audioIndex ];
+			audioObj.clip = audioClip;
+			audioObj.Play();
 		}
 	}
 	
 	public virtual void StopAudio( int audioIndex )	
 	{  
 		if( audioIndex < audioObjs.Length )   {  
-			AudioSource audioObj1 = audioObjs[ audioIndex ];
-			audioObj1.Stop();
+			AudioSource audioObj = audioObjs[ audioIndex ];
+			audioObj.Stop();
 		}
 	}
 	
@@ -598,55 +598,55 @@ public class Character : MonoBehaviour
 		}
 	}
 	
-	public virtual void AddSpeedUpBuff( float duration1, float speedUp1 )
+	public virtual void AddSpeedUpBuff( float duration, float speedUpValue )
 	{
 		RemoveBuffOfType( 1 );  //speed up buff
 		
 		var buffDebuff = new Buff_SpeedUp();
-		buffDebuff.Init( this, duration1, speedUp1 );
+		buffDebuff.Init( this, duration, speedUpValue );
 		buffArray.Add( buffDebuff );
 	}
 	
-	public virtual void AddPowerUpBuff( float duration1, float powerUp1, float scaleUp1 )
+	public virtual void AddPowerUpBuff( float duration, float powerUpValue, float scaleUp )
 	{
 		RemoveBuffOfType( 2 );  //power up buff
 		
 		var buffDebuff = new Buff_PowerUp();
-		buffDebuff.Init( this, duration1, powerUp1, scaleUp1 );
+		buffDebuff.Init( this, duration, powerUpValue, scaleUp );
 		buffArray.Add( buffDebuff );
 	}
 	
-	public virtual void AddArmorUpBuff( float duration1, float armorUp1, Color destColor1 )
+	public virtual void AddArmorUpBuff( float duration, float armorUpValue, Color destColor )
 	{
 		RemoveBuffOfType( 3 );  //armor up buff
 		
 		var buffDebuff = new Buff_ArmorUp();
-		buffDebuff.Init( this, duration1, armorUp1, destColor1 );
+		buffDebuff.Init( this, duration, armorUpValue, destColor );
 		buffArray.Add( buffDebuff );
 	}
 	
-	public virtual void AddIceDebuff( GameObject iceEffectPrefab, float duration1 )
+	public virtual void AddIceDebuff( GameObject iceEffectPrefab, float duration )
 	{
 		Debuff_Ice buffDebuff = (Debuff_Ice)GetBuffOfType( 5 );  //ice debuff
 		
 		if( buffDebuff != null )
-			buffDebuff.Reset( duration1 );
+			buffDebuff.Reset( duration );
 		else {
 			buffDebuff = new Debuff_Ice();
-			buffDebuff.Init( this, iceEffectPrefab, duration1 );
+			buffDebuff.Init( this, iceEffectPrefab, duration );
 			buffArray.Add( buffDebuff );
 		}
 	}
 	
-	public virtual void AddFireDebuff( GameObject fireEffectPrefab, float duration1, float damagePerSec1 )
+	public virtual void AddFireDebuff( GameObject fireEffectPrefab, float duration, float damagePerSec )
 	{
 		Debuff_Fire buffDebuff = (Debuff_Fire)GetBuffOfType( 4 );  //fire debuff
 		
 		if( buffDebuff != null )
-			buffDebuff.Reset( duration1, damagePerSec1 );
+			buffDebuff.Reset( duration, damagePerSec );
 		else {
 			buffDebuff = new Debuff_Fire();
-			buffDebuff.Init( this, fireEffectPrefab, duration1, damagePerSec1 );
+			buffDebuff.Init( this, fireEffectPrefab, duration, damagePerSec );
 			buffArray.Add( buffDebuff );
 		}
 	}

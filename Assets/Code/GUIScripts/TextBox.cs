@@ -131,13 +131,13 @@ public class TextBox : MonoBehaviour
 		this.showYesNoButton = isShow;
 	}	
 	
-	public void SetText(string text1)
+	public void SetText(string text)
 	{
 		this.imageContent = null;
 				
-		this.textContent = text1;
+		this.textContent = text;
 		
-		GUIContent contentForCalc = new GUIContent(text1);
+		GUIContent contentForCalc = new GUIContent(text);
 		
 		float width = 350;
 		float height = this.labelGUIStyle.CalcHeight(contentForCalc, width);
@@ -152,13 +152,13 @@ public class TextBox : MonoBehaviour
 		this.drawRect = new Rect(Screen.width*0.5f-width*0.5f, Screen.height*0.5f-height*0.5f, width, height);
 	}
 	
-	public void SetImage(Texture image1)
+	public void SetImage(Texture image)
 	{
 		this.textContent = null;
 		
-		this.imageContent = image1;
+		this.imageContent = image;
 		
-		this.drawRect = new Rect(240-image1.width*0.5f, 160-image1.height*0.5f, image1.width, image1.height);
+		this.drawRect = new Rect(240-image.width*0.5f, 160-image.height*0.5f, image.width, image.height);
 		this.drawRect = AdjustRectAndSize(drawRect);
 	}
 	

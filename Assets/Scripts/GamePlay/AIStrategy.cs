@@ -8,9 +8,9 @@ public class AIStrategy : MonoBehaviour
 
     protected Transform TM;
 
-    public virtual void SetTargetChar(EnemyChar char1)
+    public virtual void SetTargetChar(EnemyChar target)
     {
-        targetChar = char1;
+        targetChar = target;
     }
     
     // Awake

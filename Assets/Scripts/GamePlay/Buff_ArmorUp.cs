@@ -10,9 +10,9 @@ public class Buff_ArmorUp : BuffDebuff
     protected float colorAnimTimeRemain;
 
     // Init
-    public virtual void Init(Character ownerChar1, float duration, float armorUpValue, Color destColor)
+    public virtual void Init(Character owner, float duration, float armorUpValue, Color destColor)
     {
-        ownerChar = ownerChar1;
+        ownerChar = owner;
 
         charMaterial = ownerChar.GetMaterial();
 

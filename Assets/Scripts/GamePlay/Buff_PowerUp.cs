@@ -10,9 +10,9 @@ public class Buff_PowerUp : BuffDebuff
     protected float scaleAnimTimeRemain;
 
     // Init
-    public virtual void Init(Character ownerChar1, float duration, float powerUpValue, float scaleUp)
+    public virtual void Init(Character owner, float duration, float powerUpValue, float scaleUp)
     {
-        ownerChar = ownerChar1;
+        ownerChar = owner;
 
         ownerTM = ownerChar.GetTransform();
 

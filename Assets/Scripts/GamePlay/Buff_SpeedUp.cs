@@ -5,9 +5,9 @@ public class Buff_SpeedUp : BuffDebuff
     protected float timeRemain = 0;
     
     // Init
-    public virtual void Init(Character ownerChar1, float duration, float speedUpValue)
+    public virtual void Init(Character owner, float duration, float speedUpValue)
     {
-        ownerChar = ownerChar1;
+        ownerChar = owner;
 
         ownerChar.SetSpeedUp(speedUpValue);
 

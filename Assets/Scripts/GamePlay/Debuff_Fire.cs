@@ -15,16 +15,16 @@ public class Debuff_Fire : BuffDebuff
     }
 
     // Init
-    public virtual void Init(Character ownerChar1, GameObject fireEffectPrefab, float duration, float damagePerSec1)
+    public virtual void Init(Character owner, GameObject fireEffectPrefab, float duration, float damagePerSec)
     {
-        ownerChar = ownerChar1;
+        ownerChar = owner;
 
         if (ownerChar.GetCurState() == 3)
             timeRemain = 0.5f;
         else
             timeRemain = duration;
 
-        damagePerSec = damagePerSec1;
+        this.damagePerSec = damagePerSec;
 
         Transform ownerTM = ownerChar.GetTransform();
 
@@ -43,10 +43,10 @@ public class Debuff_Fire : BuffDebuff
     }
 
     // Reset
-    public virtual void Reset(float duration, float damagePerSec1)
+    public virtual void Reset(float duration, float damagePerSec)
     {
         timeRemain = duration;
-        damagePerSec = damagePerSec1;
+        this.damagePerSec = damagePerSec;
         damageTimeRemain = 0.5f;
     }
 

@@ -9,9 +9,9 @@ public class Debuff_Ice : BuffDebuff
     protected Material effectMaterial;
 
     // Init
-    public virtual void Init(Character ownerChar1, GameObject iceEffectPrefab, float duration)
+    public virtual void Init(Character owner, GameObject iceEffectPrefab, float duration)
     {
-        ownerChar = ownerChar1;
+        ownerChar = owner;
 
         if (ownerChar.GetCurState() == 3)
             timeRemain = 0.5f;
@@ -45,11 +45,9 @@ public class Debuff_Ice : BuffDebuff
         {
             effectMaterial = ownerRenderer.material;
 
-            float delta = 0.7F;
-
-            Color destColor1 = effectMaterial.color;
-            destColor1.a = delta;
-            effectMaterial.color = destColor1;
+            Color effectColor = effectMaterial.color;
+            effectColor.a = 0.7F;
+            effectMaterial.color = effectColor;
         }
     }
 
@@ -61,11 +59,9 @@ public class Debuff_Ice : BuffDebuff
         // Alpha
         if (effectMaterial)
         {
-            float delta = 0.7F;
-
-            Color destColor1 = effectMaterial.color;
-            destColor1.a = delta;
-            effectMaterial.color = destColor1;
+            Color effectColor = effectMaterial.color;
+            effectColor.a = 0.7F;
+            effectMaterial.color = effectColor;
         }
     }
 
@@ -88,11 +84,11 @@ public class Debuff_Ice : BuffDebuff
         else if (timeRemain <= 0.5f)
         {
             // Alpha
-            float delta = 0.7F * timeRemain / 0.5f;
+            float alpha = 0.7F * timeRemain / 0.5f;
 
-            Color destColor1 = effectMaterial.color;
-            destColor1.a = delta;
-            effectMaterial.color = destColor1;
+            Color effectColor = effectMaterial.color;
+            effectColor.a = alpha;
+            effectMaterial.color = effectColor;
         }
         else
         {

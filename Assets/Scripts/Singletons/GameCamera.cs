@@ -21,15 +21,15 @@ public class GameCamera : MonoBehaviour {
 		return transformObj;
 	}
 
-	public virtual void SetMinMax(float min1, float max1){
-		minX = min1;
-		maxX = max1;
+	public virtual void SetMinMax(float min, float max){
+		minX = min;
+		maxX = max;
 	}
 
-	public virtual void StartShake(float shakeDist,float damping1){
+	public virtual void StartShake(float shakeDist,float damping){
 		if( shakeDistance == 0 ){
 			shakeDistance = shakeDist;
-			shakeDamping = damping1;
+			shakeDamping = damping;
 		}
 	}
 

@@ -11,13 +11,13 @@ public class ToolTipContent
 	
 	public bool showYesNo;	//Show specific button("Buy" if this is shop item)
 	
-	public ToolTipContent(string imageFilename1, string text1, bool showArrow1, Vector2 arrowPos1, bool showYesNo1)
+	public ToolTipContent(string imageFilename, string text, bool showArrow, Vector2 arrowPos, bool showYesNo)
 	{
-		imageFilename = imageFilename1;
-		textContent = text1;
-		showArrow = showArrow1;
-		arrowPos = arrowPos1;
-		showYesNo = showYesNo1;
+		this.imageFilename = imageFilename;
+		textContent = text;
+		this.showArrow = showArrow;
+		this.arrowPos = arrowPos;
+		this.showYesNo = showYesNo;
 	}
 }
 
@@ -32,16 +32,16 @@ public class ToolTip : GameEventHandler
 	protected UnityScript.Lang.Array contentsArray = new UnityScript.Lang.Array();	//ToolTipContent
 	
 	//Init
-	public virtual void Init(TextBox textBox1)
+	public virtual void Init(TextBox textBox)
 	{
-		textBox = textBox1;
+		this.textBox = textBox;
 	}
 	
 	//Start Text
-	public virtual void StartTextBox(string text1)
+	public virtual void StartTextBox(string text)
 	{
 		//Set Text
-		textBox.SetText(text1);
+		textBox.SetText(text);
 		textBox.Show(true);
 		
 		//Set call back
@@ -84,21 +84,21 @@ public class ToolTip : GameEventHandler
 		contentsArray.Add(content);
 	}
 	
-	public virtual void AddContent(string text1)
+	public virtual void AddContent(string text)
 	{
-		ToolTipContent content = new ToolTipContent(null, text1, false, Vector2.zero, false);
+		ToolTipContent content = new ToolTipContent(null, text, false, Vector2.zero, false);
 		contentsArray.Add(content);
 	}
 	
-	public virtual void AddContent(string text1, Vector2 arrowPos)
+	public virtual void AddContent(string text, Vector2 arrowPos)
 	{
-		ToolTipContent content = new ToolTipContent(null, text1, true, arrowPos, false);
+		ToolTipContent content = new ToolTipContent(null, text, true, arrowPos, false);
 		contentsArray.Add(content);
 	}
 	
-	public virtual void AddContent(string text1, bool showYesNo)
+	public virtual void AddContent(string text, bool showYesNo)
 	{
-		ToolTipContent content = new ToolTipContent(null, text1, false, Vector2.zero, showYesNo);
+		ToolTipContent content = new ToolTipContent(null, text, false, Vector2.zero, showYesNo);
 		contentsArray.Add(content);
 	}
 	
