@@ -24,12 +24,12 @@ public class MeleeWeapon : Weapon
 					float damage = GetAttackDamage();
 					float sourcePosX = attacker.GetTransform().position.x;
 					
-					baseEnemy.PlayAudioClip(0, hitSound);
+					baseEnemy.PlayAudioClip(Character.AUDIO_CHANNEL_FOR_BATTLE, hitSound);
 					isHit = baseEnemy.Damage(damage, sourcePosX, blowPower, damageStateTime);
 					
 					if (!isHit)
 					{
-						baseEnemy.StopAudio(0);
+						baseEnemy.StopAudio(Character.AUDIO_CHANNEL_FOR_BATTLE);
 					}
 					
 					if (lastAttackIsCritical)
@@ -48,12 +48,12 @@ public class MeleeWeapon : Weapon
 			{
 				float sourcePosX = attacker.GetTransform().position.x;
 				
-				PlayerChar.instance.PlayAudioClip(0, hitSound);
+				PlayerChar.instance.PlayAudioClip(Character.AUDIO_CHANNEL_FOR_BATTLE, hitSound);
 				isHit = PlayerChar.instance.Damage(GetAttackDamage(), sourcePosX, blowPower, damageStateTime);
 				
 				if (!isHit)
 				{
-					PlayerChar.instance.StopAudio(0);
+					PlayerChar.instance.StopAudio(Character.AUDIO_CHANNEL_FOR_BATTLE);
 				}
 			}
 		}
@@ -65,7 +65,7 @@ public class MeleeWeapon : Weapon
 			animStopUntilTime = attackFireTime + hitStopTime;
 		}
 		
-		if (hitTimeSound) attacker.PlayAudioClip(1, hitTimeSound);
+		if (hitTimeSound) attacker.PlayAudioClip(Character.AUDIO_CHANNEL_FOR_EFFECT, hitTimeSound);
 		if (hitTimeEffectPrefab) ShowHitTimeEffect();
 	}
 

@@ -95,7 +95,7 @@ public class Weapon : ShopItem
 
 		if (t >= attackSoundPlayTime && t - Time.deltaTime < attackSoundPlayTime)
 		{
-			baseChar.PlayAudioClip(0, attackSound);
+			baseChar.PlayAudioClip(Character.AUDIO_CHANNEL_FOR_BATTLE, attackSound);
 		}
 		
 		if (t > attackDuration)

@@ -120,7 +120,7 @@ public class GameManager : MonoBehaviour
 		this.curStage = stageNum;
 		this.stageNumText.text = "Stage " + this.curStage;
 		float coef = 1.5f;
-		if(difficulty == 1)
+		if(difficulty == DifficultyLevel.NORMAL)
 			coef = 1.25f;
 		else if(difficulty == 2)
 			coef = 1.0f;
@@ -402,7 +402,7 @@ public class GameManager : MonoBehaviour
 	}
 	
 	public virtual void Shopping(){
-		this.curState = 5;
+		this.curState = GameState.IN_SHOP;
 		this.stateBeginTime = Time.time;
 		PlayerChar.instance.Activate(true);
 		PlayerChar.instance.StateToIdle();

@@ -55,9 +55,9 @@ public class ProductIcon : MonoBehaviour
 		
 		if(this.productType >= 0 && this.productType <= 8)	//Weapon Item
 			PlayerChar.instance.TakeWeapon(prefab, this.productType);
-		else if(this.productType == 9)	//Shield
+		else if(this.productType == ItemTypeID.SHIELD)	//Shield
 			PlayerChar.instance.TakeShield(prefab);
-		else if(this.productType == 10)	//ArmorSuit
+		else if(this.productType == ItemTypeID.ARMOR_SUIT)	//ArmorSuit
 			PlayerChar.instance.TakeArmorSuit(prefab);
 	}
 }

@@ -338,7 +338,7 @@ public class Character : MonoBehaviour
 	
 	public virtual bool Damage( float damage, float attackerPosX, float blowPower, float damageTime )
 	{
-		if( curState == 3 ) return false; //in death state
+		if( curState == CharacterState.DEATH ) return false; //in death state
 		
 		//damage reduced by character's armor
 		damage -= armor + armorUp; 
@@ -354,7 +354,7 @@ public class Character : MonoBehaviour
 			ShowDeathBloodEffect( attackerPosX > transformObj.position.x );
 		}
 		else if( damageTime != 0 ) {
-			curState = 4;
+			curState = CharacterState.DAMAGE;
 			stateBeginTime = Time.time;
 			
 			
@@ -388,14 +388,14 @@ public class Character : MonoBehaviour
 			if( transformObj.localEulerAngles.y == 0 ) {
 				if( transformObj.position.x - attackerPosX > 0 ) {
 					curVelocity.x += curShield.knockBackForce;
-					PlayAudioClip( 0, curShield.blockSound );
+					PlayAudioClip( AUDIO_CHANNEL_FOR_BATTLE, curShield.blockSound );
 					return false;
 				}
 			}
 			else {
 				if( transformObj.position.x - attackerPosX < 0 ) {
 					curVelocity.x -= curShield.knockBackForce;
-					PlayAudioClip( 0, curShield.blockSound );
+					PlayAudioClip( AUDIO_CHANNEL_FOR_BATTLE, curShield.blockSound );
 					return false;
 				}
 				
@@ -409,13 +409,13 @@ public class Character : MonoBehaviour
 		
 	public virtual void StateToDeath()
 	{
-		curState = 3;
+		curState = CharacterState.DEATH;
 		stateBeginTime = Time.time;
 		
 		animation.CrossFade( "Death", 0.01f );
 		animation.wrapMode = WrapMode.Once;
 		
-		PlayAudioClip( 1, deathSound );
+		PlayAudioClip( AUDIO_CHANNEL_FOR_EFFECT, deathSound );
 	}
 	
 	public virtual void StateToIdle()
@@ -449,7 +449,7 @@ public class Character : MonoBehaviour
 	
 	public virtual void StateToFreeze()
 	{
-		curState = 5;
+		curState = CharacterState.NEUTRALIZED;
 		stateBeginTime = Time.time;
 		
 		animation.Stop();
@@ -465,13 +465,13 @@ public class Character : MonoBehaviour
 		else if( curState == 2 ) {  //on attack state
 			curWeapon.AttackUpdate( this );
 		}
-		else if( curState == 3 ) {  //death state
+		else if( curState == CharacterState.DEATH ) {  //death state
 			curVelocity += Constants.instance.gravityVec * Time.deltaTime;
 			DecelMoving(); 
 			
 			if( Time.time - stateBeginTime > 1.5f ) OnDestroy(); 
 		}
-		else if( curState == 4 ) {  //damage reaction state
+		else if( curState == CharacterState.DAMAGE ) {  //damage reaction state
 			curVelocity += Constants.instance.gravityVec * Time.deltaTime;
 			
 			//move back to idle state?
@@ -479,7 +479,7 @@ public class Character : MonoBehaviour
 				StateToIdle();
 			}
 		}
-		else if( curState == 5 ) {  //wating, not able to move
+		else if( curState == CharacterState.NEUTRALIZED ) {  //wating, not able to move
 			DecelMoving(); 
 			curVelocity += Constants.instance.gravityVec * Time.deltaTime;
 		}
@@ -668,6 +668,6 @@ public class Character : MonoBehaviour
 	
 	public virtual void OnBombHit( Bomb bomb )
 	{
-		if( curState != 3 ) bomb.Explode();
+		if( curState != CharacterState.DEATH ) bomb.Explode();
 	}
 }

@@ -45,9 +45,9 @@ public class EnemyChar : Character
 		var curStage = GameManager.instance.GetCurStage();
 		var difficulty = GameManager.instance.GetDifficulty();		
 		
-		if( difficulty == 0 ) 
+		if( difficulty == DifficultyLevel.EASY ) 
 			curStage -= 6;  //easy difficulty
-		else if( difficulty == 1 ) 
+		else if( difficulty == DifficultyLevel.NORMAL ) 
 			curStage -= 3;  //medium
 		
 		//maxSpeed
@@ -197,11 +197,11 @@ public class EnemyChar : Character
 	{
 		var attacker = projectile.GetAttacker();
 		
-		if( attacker==PlayerChar.instance && curState != 3 && curState != 4 ) {
+		if( attacker==PlayerChar.instance && curState != CharacterState.DEATH && curState != CharacterState.DAMAGE ) {
 			var weapon = projectile.GetOwner();
 			
 			//hit
-			PlayAudioClip( 0, weapon.hitSound );
+			PlayAudioClip( AUDIO_CHANNEL_FOR_BATTLE, weapon.hitSound );
 			
 			var attackerPosX = projectile.GetTransform().position.x;
 			

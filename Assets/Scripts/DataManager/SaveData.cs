@@ -22,7 +22,7 @@ public class SaveData : MonoBehaviour
 			int totalKills = PlayerPrefs.GetInt("TotalKills"+slotNum, 0);
 			
 			string difficultyString = "Easy";
-			if(difficulty == 1)
+			if(difficulty == DifficultyLevel.NORMAL)
 				difficultyString = "Normal";
 			else if(difficulty == 2)
 				difficultyString = "Hard";
@@ -75,9 +75,9 @@ public class SaveData : MonoBehaviour
 			if(ShopItemPrefab != null){
 				if(i<=8)	//Weapon Item
 					playerChar.TakeWeapon(ShopItemPrefab,i);
-				else if(i==9)	//Shield
+				else if(i==ItemTypeID.SHIELD)	//Shield
 					playerChar.TakeShield (ShopItemPrefab);
-				else if(i==10)//ArmorSuit
+				else if(i==ItemTypeID.ARMOR_SUIT)//ArmorSuit
 					playerChar.TakeArmorSuit(ShopItemPrefab);
 			}
 			

@@ -19,7 +19,7 @@ public class Debuff_Fire : BuffDebuff
     {
         ownerChar = owner;
 
-        if (ownerChar.GetCurState() == 3)
+        if (ownerChar.GetCurState() == CharacterState.DEATH)
             timeRemain = 0.5f;
         else
             timeRemain = duration;

@@ -13,7 +13,7 @@ public class Debuff_Ice : BuffDebuff
     {
         ownerChar = owner;
 
-        if (ownerChar.GetCurState() == 3)
+        if (ownerChar.GetCurState() == CharacterState.DEATH)
             timeRemain = 0.5f;
         else
         {
@@ -78,7 +78,7 @@ public class Debuff_Ice : BuffDebuff
 
             ownerChar.AddBuffToRemove(this);
 
-            if (ownerChar.GetCurState() == 5)
+            if (ownerChar.GetCurState() == CharacterState.NEUTRALIZED)
                 ownerChar.StateToIdle();
         }
         else if (timeRemain <= 0.5f)
@@ -92,7 +92,7 @@ public class Debuff_Ice : BuffDebuff
         }
         else
         {
-            if (ownerChar.GetCurState() != 5)
+            if (ownerChar.GetCurState() != CharacterState.NEUTRALIZED)
                 timeRemain = 0.5f;
         }
     }

@@ -41,11 +41,11 @@ public class DifficultyGUI : GUIScene
 		
 		if(sprite == _easyButton)
 		{
-			_myUIManager.StartGame(true, 0);
+			_myUIManager.StartGame(true, DifficultyLevel.EASY);
 		}
 		else if(sprite == _normalButton)
 		{
-			_myUIManager.StartGame(true, 1);
+			_myUIManager.StartGame(true, DifficultyLevel.NORMAL);
 		}
 		else if(sprite == _hardButton)
 		{
