@@ -112,9 +112,8 @@ public class PlayerChar : Character {
 	
 	public virtual void Rebirth(){
 		HP = maxHP;
-		int i = 0;
 		Vector3 tempVec = transformObj.position;		
-		tempVec.y = i;
+		tempVec.y = 0;
 		transformObj.position = tempVec;
 		
 		curVelocity = new Vector3(0,0,0);
@@ -146,9 +145,8 @@ public class PlayerChar : Character {
 	}
 	
 	public virtual void OnStageStart(){
-		int i = 0;
 		Vector3 tempVec = transformObj.position;		
-		tempVec.y = i;
+		tempVec.y = 0;
 		transformObj.position = tempVec;
 		
 		curVelocity = new Vector3(0,0,0);

@@ -193,6 +193,4 @@ public override void OnInventory(bool isShow)
 		inventoryExplained = true;
 	}
 }
-
-public virtual void Main(){}	
 }

@@ -433,6 +433,4 @@ public virtual void MsgGotoMenu()
 {
 	ShowExitMenu();
 }
-	
-public virtual void Main(){}	
 }

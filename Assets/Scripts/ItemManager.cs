@@ -103,6 +103,4 @@ public virtual void Awake()
 {
 	instance = this;
 }
-
-public virtual void Main(){}	
 }

@@ -22,7 +22,7 @@ public class LightningWeapon : Weapon
 				if (targetChar == null) break;
 				
 				targetChar.Damage(GetAttackDamage(), sourcePosX, blowPower, damageStateTime);
-				AddEffect(baseChar, (Character)targetChar);
+				AddEffect(baseChar, targetChar);
 				
 				baseChar = targetChar;
 			}
@@ -37,7 +37,7 @@ public class LightningWeapon : Weapon
 			if (distSq <= attackRange * attackRange)
 			{
 				PlayerChar.instance.Damage(GetAttackDamage(), myPos.x, blowPower, damageStateTime);
-				AddEffect(attacker, (Character)PlayerChar.instance);
+				AddEffect(attacker, PlayerChar.instance);
 			}
 		}
 	}

@@ -53,7 +53,7 @@ public class MotionTweener
 		float p = duration * 0.3f;
 		float a = deltaValue;
 		float s = p / 4.0f;
-		return -((float)(a * Mathf.Pow(2.0f,10.0f*(t-=1.0f)) * Mathf.Sin( (t*duration-s)*(2.0f*(float)Math.PI)/p ))) + startValue;
+		return -(a * Mathf.Pow(2.0f,10.0f*(t-=1.0f)) * Mathf.Sin( (t*duration-s)*(2.0f*(float)Math.PI)/p )) + startValue;
     }
 
     public static float Elastic_EaseOut( float t, float startValue, float deltaValue, float duration) {
@@ -63,7 +63,7 @@ public class MotionTweener
 		float p = duration * 0.3f;
 		float a = deltaValue;
 		float s = p / 4.0f;
-		return (float)(a * Mathf.Pow(2.0f,-10.0f*t) * Mathf.Sin( (t*duration-s)*(2.0f*(float)Math.PI)/p ) + deltaValue + startValue);
+		return a * Mathf.Pow(2.0f,-10.0f*t) * Mathf.Sin( (t*duration-s)*(2.0f*(float)Math.PI)/p ) + deltaValue + startValue;
     }
 
     public static float Elastic_EaseInOut( float t, float startValue, float deltaValue, float duration) {
@@ -74,8 +74,8 @@ public class MotionTweener
 		float a = deltaValue;
 		float s = p / 4.0f;
 
-		if( t < 1.0f ) return -.5f * (float)(a * Mathf.Pow(2.0f,10.0f*(t-=1.0f)) * Mathf.Sin( (t*duration-s)*(2.0f*(float)Math.PI)/p ) + startValue);
-		return (float)(a * Mathf.Pow(2.0f,-10.0f*(t-=1.0f)) * Mathf.Sin( t*duration-s )*(2.0f*(float)Math.PI)/p)*.5f + deltaValue + startValue;
+		if( t < 1.0f ) return -.5f * (a * Mathf.Pow(2.0f,10.0f*(t-=1.0f)) * Mathf.Sin( (t*duration-s)*(2.0f*(float)Math.PI)/p ) + startValue);
+		return (a * Mathf.Pow(2.0f,-10.0f*(t-=1.0f)) * Mathf.Sin( t*duration-s )*(2.0f*(float)Math.PI)/p)*.5f + deltaValue + startValue;
     }
 
     public static float Back_EaseIn( float t, float startValue, float deltaValue, float duration) {
@@ -103,7 +103,7 @@ public class MotionTweener
     }
 
     public static float Exponential_EaseIn( float t, float startValue, float deltaValue, float duration) {
-        return (t == 0.0f) ? startValue : deltaValue * (float)Mathf.Pow(2, 10 * (t - 1)) + startValue;
+        return (t == 0.0f) ? startValue : deltaValue * Mathf.Pow(2, 10 * (t - 1)) + startValue;
     }
 
     public static float Exponential_EaseOut( float t, float startValue, float deltaValue, float duration) {
@@ -119,11 +119,11 @@ public class MotionTweener
     }
 
     public static float Circular_EaseIn( float t, float startValue, float deltaValue, float duration) {
-        return -deltaValue * ((float)Mathf.Sqrt(1 - t * t) - 1) + startValue;
+        return -deltaValue * (Mathf.Sqrt(1 - t * t) - 1) + startValue;
     }
 
     public static float Circular_EaseOut( float t, float startValue, float deltaValue, float duration) {
-        return deltaValue * (float)Mathf.Sqrt(1 - (t = t - 1) * t) + startValue;
+        return deltaValue * Mathf.Sqrt(1 - (t = t - 1) * t) + startValue;
     }
 
     public static float Bounce_EaseIn( float t, float startValue, float deltaValue, float duration) {
@@ -144,11 +144,11 @@ public class MotionTweener
     }
 
     public static float Sinusoidal_EaseIn( float t, float startValue, float deltaValue, float duration) {
-        return -deltaValue * (float)Mathf.Cos(t * ((float)Math.PI / 2)) + deltaValue + startValue;
+        return -deltaValue * Mathf.Cos(t * ((float)Math.PI / 2)) + deltaValue + startValue;
     }
 
     public static float Sinusoidal_EaseOut( float t, float startValue, float deltaValue, float duration) {
-        return deltaValue * (float)Mathf.Sin(t * ((float)Math.PI / 2)) + startValue;
+        return deltaValue * Mathf.Sin(t * ((float)Math.PI / 2)) + startValue;
     }
 
     public static float Quintic_EaseIn( float t, float startValue, float deltaValue, float duration) {

@@ -31,6 +31,4 @@ public virtual void Awake()
 {
 	Load();
 }
-
-public virtual void Main(){}	
 }

@@ -200,6 +200,4 @@ public virtual void StartSupportUI()
 {
 	curState = 4;
 }
-
-public virtual void Main(){}		
 }

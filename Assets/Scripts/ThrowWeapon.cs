@@ -48,7 +48,7 @@ public class ThrowWeapon : Weapon
 		proj.SetThrowToLeft(isLeft);
 		
 		Rigidbody rigidbody = (Rigidbody)projObj.GetComponent(typeof(Rigidbody));
-		rigidbody.velocity = (Vector3)(dirToThrow * throwPower);
+		rigidbody.velocity = dirToThrow * throwPower;
 		proj.StartThrow();
 	}
 }

@@ -9,11 +9,6 @@ public class ArmorUpItem : Item
 	
 	public Color destColor;
 	
-	public ArmorUpItem()
-	{
-		
-	}
-	
 	public override void DoItemEffect()
 	{
 		PlayerChar.instance.AddArmorUpBuff(this.duration, this.armorUpValue, this.destColor);

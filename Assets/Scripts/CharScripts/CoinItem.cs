@@ -4,11 +4,6 @@ using UnityEngine;
 [System.Serializable]
 public class CoinItem : Item
 {
-	public CoinItem()
-	{
-		
-	}
-	
 	public override void DoItemEffect()
 	{
 		float money = GameManager.instance.GetCoinDrop();

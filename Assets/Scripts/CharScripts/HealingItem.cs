@@ -6,11 +6,6 @@ public class HealingItem : Item
 {
 	public float healAmount = 5;	//HP to restore
 	
-	public HealingItem()
-	{
-		
-	}
-	
 	public override void DoItemEffect()
 	{
 		PlayerChar.instance.Heal(this.healAmount);

@@ -6,11 +6,6 @@ public class Item : MonoBehaviour
 {
 	protected bool isTaken = false;	//picked up already (taken only once)
 	
-	public Item()
-	{
-		
-	}
-	
 	//effect on the player, done by each kind of item
 	public virtual void DoItemEffect()
 	{

@@ -4,11 +4,6 @@ using UnityEngine;
 [System.Serializable]
 public class KeyItem : Item
 {
-	public KeyItem()
-	{
-		
-	}
-	
 	public override void DoItemEffect()
 	{
 		PlayerChar.instance.AddKey(1);

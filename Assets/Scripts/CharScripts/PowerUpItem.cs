@@ -10,11 +10,6 @@ public class PowerUpItem : Item
 	
 	public float scaleUp = 1.3f;	//scale of the player during the buff
 	
-	public PowerUpItem()
-	{
-		
-	}
-	
 	public override void DoItemEffect()
 	{
 		PlayerChar.instance.AddPowerUpBuff(this.duration, this.powerUpValue, this.scaleUp);

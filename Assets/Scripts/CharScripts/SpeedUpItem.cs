@@ -8,11 +8,6 @@ public class SpeedUpItem : Item
 	
 	public float speedUpValue = 1.5f;	//move speed multiplier of the buff
 	
-	public SpeedUpItem()
-	{
-		
-	}
-	
 	public override void DoItemEffect()
 	{
 		PlayerChar.instance.AddSpeedUpBuff(this.duration, this.speedUpValue);

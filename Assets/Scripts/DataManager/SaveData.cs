@@ -125,7 +125,7 @@ public class SaveData : MonoBehaviour
 	{
 		int saved = PlayerPrefs.GetInt("Saved"+slotNum, 0);
 		
-		return (saved == 1) ? true : false;
+		return saved == 1;
 	}
 
 	//remove save

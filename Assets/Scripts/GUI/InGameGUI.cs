@@ -414,7 +414,7 @@ public class InGameGUI : GUIScene
 	public	override	void	OnMouseDown( _Sprite sprite, Vector2 pos )
 	{
 		bool	bInv	= this._inventory.IsShow();
-		if( (object)sprite == (object)this._invenButton )
+		if( sprite == this._invenButton )
 		{
 			_gameObj.SendMessage( "OnInvenButtonDown" );
 			this._myUIManager.PlayButtonSound();
@@ -441,12 +441,12 @@ public class InGameGUI : GUIScene
 		{
 			for( int i = 0; i < 4; i++ )
 			{
-				if( (object)sprite == (object)this._attackButtons[i].baseButton )
+				if( sprite == this._attackButtons[i].baseButton )
 				{
 					// get selected weapon index
 					int		invButtonIndex	= this._inventory.GetSelectedWeaponIndex();
 					if( invButtonIndex >= 0 )
-						this._gameObj.SendMessage( "SetWeaponOfSlot", new Vector2( (float)i, (float)invButtonIndex ) );
+						this._gameObj.SendMessage( "SetWeaponOfSlot", new Vector2( i, invButtonIndex ) );
 				}
 				
 			}
@@ -645,7 +645,7 @@ public class Inventory
 	
 	public	void	OnMouseDown( _Sprite sprite, Vector2 pos )
 	{
-		if( (object)sprite == (object)this._menuButton )
+		if( sprite == this._menuButton )
 		{
 			this._myUIMgr.SendMsg_GotoMenu();
 		}

@@ -42,7 +42,7 @@ public class SaveSlotGUI : GUIScene
 	
 	public override	void	OnMouseUp( _Sprite sprite, Vector2 pos )
 	{
-		if( (object)sprite == (object)_backButton )
+		if( sprite == _backButton )
 		{
 			this._myUIManager.ChangeToMainMenuGUI();
 		}
@@ -50,7 +50,7 @@ public class SaveSlotGUI : GUIScene
 		{
 			for( int i = 0; i < 6; i++ )	// find pressed slot button
 			{
-				if( (object)sprite == (object)_slotButton[i] )
+				if( sprite == _slotButton[i] )
 				{
 					this._myUIManager.SelectedSaveSlot	=	i;
 					
@@ -95,7 +95,7 @@ public class RatingGUI : GUIScene
 	
 	public override	void	OnMouseUp( _Sprite sprite, Vector2 pos )
 	{
-		if( (object)sprite == (object)_backButton )
+		if( sprite == _backButton )
 		{
 			this._myUIManager.ChangeToMainMenuGUI();
 		}
@@ -128,11 +128,11 @@ public class SupportGUI : GUIScene
 	
 	public override	void	OnMouseUp( _Sprite sprite, Vector2 pos )
 	{
-		if( (object)sprite == (object)_backButton )
+		if( sprite == _backButton )
 		{
 			this._myUIManager.ChangeToMainMenuGUI();
 		}
-		else if( (object)sprite == (object)_supportButton)
+		else if( sprite == _supportButton)
 		{
 		}
 	}

@@ -7,11 +7,6 @@ public class AITimedStrategy : AIStrategy
 
     protected float startTime;
 
-    public AITimedStrategy()
-    {
-        duration = 1.5f;
-    }
-
     // StartAI
     public override void StartAI()
     {
