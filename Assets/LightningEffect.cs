@@ -34,12 +34,12 @@ public class LightningEffect : EffectDestroy {
 		if(direction.x < 0)
 			direction = - direction;
 		
-		float cosTheta = Vector3.Angle(new Vector3(1,0,0), direction);
+		float angle = Vector3.Angle(new Vector3(1,0,0), direction);
 		if(direction.y < 0)
-			cosTheta = -cosTheta;
+			angle = -angle;
 		
 		transformObj.position = newPos;
-		transformObj.localRotation = Quaternion.Euler(0, 0, cosTheta);
+		transformObj.localRotation = Quaternion.Euler(0, 0, angle);
 		
 		float dist = Vector3.Distance(baseCharPos, targetCharPos);
 		

@@ -101,7 +101,7 @@ public class ItemTests
 		Projectile fireDagger = Thrown(7, 2);
 
 		enemy.AddIceDebuff(iceAx.iceEffectPrefab, iceAx.iceDuration);
-		Assert.Equal(5, enemy.GetCurState());	// frozen
+		Assert.Equal(CharacterState.NEUTRALIZED, enemy.GetCurState());	// frozen
 		Assert.Contains("world Goblin_GiantType_0(Clone)/IceEffect(Clone)", Play.Do("wait 30", "screen"));
 		Play.Do("wait 90");
 		Assert.NotEqual(5, enemy.GetCurState());

@@ -177,10 +177,10 @@ public virtual void HandleDownInput(Vector2 pos, Vector2 orgPos)
 {
 	if(!showInventory && Shop.instance.isCurrentShopping())
 	{
-		Ray screenPosToCamPos = Camera.main.ScreenPointToRay(new Vector3(orgPos.x,orgPos.y,0));
-		RaycastHit gunRayHit;
-		if (Physics.Raycast(screenPosToCamPos, out gunRayHit))
-			gunRayHit.collider.gameObject.SendMessage("OnTouchBegan",SendMessageOptions.DontRequireReceiver);
+		Ray touchRay = Camera.main.ScreenPointToRay(new Vector3(orgPos.x,orgPos.y,0));
+		RaycastHit rayHit;
+		if (Physics.Raycast(touchRay, out rayHit))
+			rayHit.collider.gameObject.SendMessage("OnTouchBegan",SendMessageOptions.DontRequireReceiver);
 	}
 }
 

@@ -156,28 +156,28 @@ public class InGameGUI : GUIScene
 
 	public override void Show( bool bShow )
 	{
-		bool	bVisible	=	!bShow;
+		bool	bHide	=	!bShow;
 		
-		this._spriteUI.SetHidden( this._invenButton, bVisible );
-		this._spriteUI.SetHidden( this._leftButton, bVisible );
-		this._spriteUI.SetHidden( this._rightButton, bVisible );
-		this._spriteUI.SetHidden( this._keyIcon, bVisible );
+		this._spriteUI.SetHidden( this._invenButton, bHide );
+		this._spriteUI.SetHidden( this._leftButton, bHide );
+		this._spriteUI.SetHidden( this._rightButton, bHide );
+		this._spriteUI.SetHidden( this._keyIcon, bHide );
 		
 		for( int i = 0; i < 4; i++ )
 		{
-			this._spriteUI.SetHidden( this._attackButtons[i].baseButton, bVisible );
-			this._spriteUI.SetHidden( this._attackButtons[i].weaponIcon, bVisible );
-			if( bVisible )
+			this._spriteUI.SetHidden( this._attackButtons[i].baseButton, bHide );
+			this._spriteUI.SetHidden( this._attackButtons[i].weaponIcon, bHide );
+			if( bHide )
 				this._spriteUI.SetHidden( this._attackButtons[i].weaponIcon_Black, true );
 		}
 		
 		for( int i = 0; i < 10; i++ )
 		{
-			this._spriteUI.SetHidden( this._hearts[i], bVisible );
+			this._spriteUI.SetHidden( this._hearts[i], bHide );
 		}
-		this._spriteUI.SetHidden( this._partialHeart, bVisible );
+		this._spriteUI.SetHidden( this._partialHeart, bHide );
 		
-		if( bVisible )	// close GUI
+		if( bHide )	// close GUI
 		{
 			this._spriteUI.SetHidden( this._itemEffect, true );
 			this._spriteUI.SetHidden( this._criticalEffect, true );

@@ -61,7 +61,7 @@ public class EnemyManager : MonoBehaviour {
 		enemyPrefabsInCurStage.Clear();//just in case
 		enemySpawnPercentages.Clear();
 				
-		float fTotalPercentege = 0;
+		float fTotalPercentage = 0;
 		int curStage = GameManager.instance.GetCurStage();
 		
 		foreach( MobInfo mobInfoEle in mobInfoArray ){//we go through each enemy mobType, find out if valid character in current stage
@@ -78,7 +78,7 @@ public class EnemyManager : MonoBehaviour {
 				float spawnPercentage = mobChar.appearWeight + mobChar.appearWeightIncrement * stageDiff;
 				if( spawnPercentage > mobChar.appearWeightMax ) spawnPercentage= mobChar.appearWeightMax;
 				enemySpawnPercentages.Add( spawnPercentage );
-				fTotalPercentege += spawnPercentage;//count the total
+				fTotalPercentage += spawnPercentage;//count the total
 			}else{
 				mobInfoEle.prefab = null;
 			}
@@ -87,7 +87,7 @@ public class EnemyManager : MonoBehaviour {
 		//convert to weight base on total percentage
 		for( int i=0; i<enemySpawnPercentages.length; i++ ){
 			float tmpPercentage = (float)enemySpawnPercentages[i];
-			enemySpawnPercentages[i] = tmpPercentage/fTotalPercentege;//this element is a weight, sum of all enemySpawnPercentages=1
+			enemySpawnPercentages[i] = tmpPercentage/fTotalPercentage;//this element is a weight, sum of all enemySpawnPercentages=1
 		}
 	}
 	
