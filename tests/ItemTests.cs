@@ -104,7 +104,7 @@ public class ItemTests
 		Assert.Equal(CharacterState.NEUTRALIZED, enemy.GetCurState());	// frozen
 		Assert.Contains("world Goblin_GiantType_0(Clone)/IceEffect(Clone)", Play.Do("wait 30", "screen"));
 		Play.Do("wait 90");
-		Assert.NotEqual(5, enemy.GetCurState());
+		Assert.NotEqual(CharacterState.NEUTRALIZED, enemy.GetCurState());
 		Assert.Null(enemy.GetBuffOfType(5));
 
 		float hp = enemy.GetHP();
