@@ -85,7 +85,7 @@ public static class Play
 		Do("hold " + Right + " 30");
 		Assert.Equal(2, GameManager.instance.GetCurState());
 		Do("wait 450");
-		Assert.Equal(5, GameManager.instance.GetCurState());
+		Assert.Equal(GameManager.GameState.IN_SHOP, GameManager.instance.GetCurState());
 	}
 
 	// an item as a dying monster drops it, right above the player

@@ -85,7 +85,7 @@ public class StageTests
 		Play.Do("wait 150");
 		Assert.True(Play.Player.GetTransform().position.x > 11.5f);	// walks out through the door
 		Play.Do("wait 300");
-		Assert.Equal(5, GameManager.instance.GetCurState());
+		Assert.Equal(GameManager.GameState.IN_SHOP, GameManager.instance.GetCurState());
 		Assert.True(Shop.instance.isCurrentShopping());
 		Assert.Contains("world Background_Shop(Clone)", Play.Screen());
 	}
