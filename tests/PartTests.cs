@@ -80,6 +80,36 @@ public class PartTests
 		Assert.False(animator.IsActive);
 	}
 
+	class OnDestroyCounter : MonoBehaviour
+	{
+		public int count;
+		void OnDestroy() { count++; }
+	}
+
+	// the end animation plays once and stays; the object goes with one OnDestroy
+	[Fact]
+	public void AnEndAnimationPlaysOnceAndTheObjectGoesOnce()
+	{
+		Play.Start();
+		GameObject go = new GameObject("Target");
+		GameObjAnimator animator = go.AddComponent<GameObjAnimator>();
+		animator._startAnim = new AnimParam();
+		animator._endAnim = new AnimParam();
+		animator._endAnim._duration = 0.2f;
+		animator._endAnim._deltaValue1 = new Vector3(0, 2, 0);
+		animator._endAnimStartTime = 0.2f;
+		animator._gameObjDestroyTime = 1;
+		OnDestroyCounter counter = go.AddComponent<OnDestroyCounter>();
+		Play.Do("wait 25");
+		for(int i=0;i<20;i++) {
+			Play.Do("wait 1");
+			Assert.Equal(2, go.transform.localPosition.y, 2);
+		}
+		Play.Do("wait 10");
+		Assert.False(go);
+		Assert.Equal(1, counter.count);
+	}
+
 	[Fact]
 	public void TheKeyPopsInAndTheFireFlickers()
 	{
@@ -93,6 +123,10 @@ public class PartTests
 		Assert.True(key.localScale.x < 0.2f);	// ScaleTweener
 		Play.Do("wait 20");
 		Assert.Equal(0.3f, key.localScale.x, 2);
+		ScaleTweener tweener = new GameObject("Tweened").AddComponent<ScaleTweener>();
+		tweener._duration = 0.21f;	// its last frame falls before the end
+		Play.Do("wait 20");
+		Assert.Equal(1, tweener.transform.localScale.x, 3);
 
 		Projectile dagger = ItemTests.Thrown(7, 2);
 		Play.Player.AddFireDebuff(dagger.fireEffectPrefab, 3, 1);

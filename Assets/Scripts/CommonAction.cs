@@ -7,7 +7,6 @@ public class CommonAction
 	{
 		if( obj )
 		{
-			obj.BroadcastMessage( "OnDestroy", null, SendMessageOptions.DontRequireReceiver );
 			GameObject.Destroy( obj );
 		}
 	}

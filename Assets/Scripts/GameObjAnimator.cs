@@ -17,6 +17,7 @@ public class GameObjAnimator : MonoBehaviour, AnimTarget
 
 	protected float _startTime;	
 	protected Animator _animator;
+	protected bool _endAnimStarted;
 	
 	void Awake()
 	{
@@ -52,9 +53,10 @@ public class GameObjAnimator : MonoBehaviour, AnimTarget
 		float dtTime = Time.time-_startTime;
 		if( dtTime >= _endAnimStartTime )
 		{
-			if( _animator == null )
+			if( _animator == null && !_endAnimStarted )
 			{
 				_animator = _endAnim.CreateAnimator( this );
+				_endAnimStarted = true;
 			}
 		}
 		

@@ -21,9 +21,9 @@ public class ScaleTweener : MonoBehaviour
     void Update()
     {
         float t = Time.time-_startTime;
-        if( t <= _duration )
+        if( t-Time.deltaTime < _duration )	// to the first frame at or past the end
         {
-            t /= _duration;
+            t = Mathf.Clamp01( t/_duration );
             Vector3 scale = _TM.localScale;
             scale.x = MotionTweener.TweenMotion( _tweenType,
                                 t, _startScale.x, _deltaScale.x, _duration );
