@@ -78,6 +78,46 @@ public class FightTests
 		Assert.True(b.GetHP() < b.maxHP);
 		Assert.Equal(c.maxHP, c.GetHP());
 		Assert.DoesNotContain("BombBall1(Clone)", output);
+
+		Take(8, 2);	// a meteor falls along its own direction at the throw's speed
+		Play.Do("wait 100", "hold " + Play.Attack(2) + " 3");
+		Assert.True(Play.WaitFor("world Meteor2(Clone)", 20));
+		foreach(GameObject go in EngineHost.LiveObjects())
+			if(go.name == "Meteor2(Clone)")
+				Assert.Equal(8 * 0.3f / Mathf.Sqrt(1.09f), ((Rigidbody)go.GetComponent(typeof(Rigidbody))).velocity.x, 2);
+	}
+
+	// the sword's hit stops the swing though a monster waiting to jump in behind rejects it
+	[Fact]
+	public void AHitStopsTheSwingThoughAnotherMonsterRejectsIt()
+	{
+		Play.Start();
+		Play.NewGame();
+		Play.NoSpawns();
+		EnemyChar hit = Still(Play.SpawnEnemy("Character/Goblin_GiantType_0", PlayerX + 0.8f));
+		EnemyChar waiting = Still(Play.SpawnEnemy("Character/Goblin_BalanceType_0", PlayerX + 0.8f));
+		waiting.StateToPreSpawn();
+		Play.Do("hold " + Play.Attack(1) + " 3");
+		bool stopped = false;
+		for(int i=0;i<15;i++) {
+			Play.Do("wait 1");
+			stopped |= Play.Player.animation["Attack"].speed == 0;
+		}
+		Assert.True(hit.GetHP() < hit.maxHP);
+		Assert.Equal(waiting.maxHP, waiting.GetHP());
+		Assert.True(stopped);
+	}
+
+	[Fact]
+	public void LightningStrikesTheClosestMonster()
+	{
+		Play.Start();
+		Play.NewGame();
+		Play.NoSpawns();
+		Play.SpawnEnemy("Character/Goblin_BalanceType_0", PlayerX + 0.9f);
+		EnemyChar closest = Play.SpawnEnemy("Character/Goblin_BalanceType_0", PlayerX + 0.5f);
+		LightningWeapon lightning = new GameObject("Staff").AddComponent<LightningWeapon>();
+		Assert.Same(closest, lightning.FindClosestEnemyChar(Play.Player, lightning.attackRange));
 	}
 
 	[Fact]

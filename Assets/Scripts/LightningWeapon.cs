@@ -54,7 +54,7 @@ public class LightningWeapon : Weapon
 		Vector3 pos = baseChar.GetTransform().position;
 		UnityScript.Lang.Array enemyArray = EnemyManager.instance.GetEnemyArray();
 		float distAllowedSq = distAllowed * distAllowed;
-		int closestDist = 1000000000;		// 10억
+		float closestDist = 1000000000;		// 10억
 		EnemyChar closestEnemy = null;
 		
 		foreach (EnemyChar enemyChar in enemyArray)
@@ -68,7 +68,7 @@ public class LightningWeapon : Weapon
 			
 			if (distSq < distAllowedSq && distSq < closestDist) 
 			{
-				closestDist = (int)distSq;
+				closestDist = distSq;
 				closestEnemy = enemyChar;
 			}
 		}

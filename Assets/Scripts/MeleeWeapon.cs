@@ -25,9 +25,10 @@ public class MeleeWeapon : Weapon
 					float sourcePosX = attacker.GetTransform().position.x;
 					
 					baseEnemy.PlayAudioClip(Character.AUDIO_CHANNEL_FOR_BATTLE, hitSound);
-					isHit = baseEnemy.Damage(damage, sourcePosX, blowPower, damageStateTime);
+					bool isEnemyHit = baseEnemy.Damage(damage, sourcePosX, blowPower, damageStateTime);
+					isHit |= isEnemyHit;
 					
-					if (!isHit)
+					if (!isEnemyHit)
 					{
 						baseEnemy.StopAudio(Character.AUDIO_CHANNEL_FOR_BATTLE);
 					}

@@ -13,6 +13,7 @@ public class ThrowWeapon : Weapon
 	public override void Awake()
 	{
 		throwDir.Normalize();
+		throwDir1.Normalize();
 		base.Awake();
 	}
 	
